@@ -1,0 +1,671 @@
+using System;
+using System.Drawing;
+using Microsoft.Office.Interop.Visio;
+using PrireNor.PM.BPMN;
+
+namespace PrireNor.PM.Visio
+{
+	/// <summary>
+	/// This class implements the shape visio.
+	/// </summary>
+	public class VisioShape
+	{
+		#region Properties
+
+		/// <summary>
+		/// Link to visio shape.
+		/// </summary>
+		private Shape shape;
+
+		/// <summary>
+		/// Link to visio document.
+		/// </summary>
+		private VisioDocument parentDocument;
+
+		/// <summary>
+		/// Link to visio diagram.
+		/// </summary>
+		private VisioDiagram parentDiagram;
+
+		private string visioGuid;
+
+		private ElementType elementType; 
+		#endregion
+
+		#region Class properties
+
+		/// <summary>
+		/// Visio shape.
+		/// </summary>
+		public Shape Shape
+		{
+			get
+			{
+				return this.shape;
+			}
+		}
+
+		/// <summary>
+		/// Shape text.
+		/// </summary>
+		public virtual string Text
+		{
+			get
+			{
+				return this.shape.Text;
+			}
+			set
+			{
+				shape.Text = value;
+			}
+		}
+
+		/// <summary>
+		/// Shape location.
+		/// </summary>
+		public virtual System.Drawing.Point Location
+		{
+			get
+			{
+				Cell cx = shape.get_Cells("PinX");
+				Cell cy = shape.get_Cells("PinY");
+				int x = cx.get_ResultInt(VisUnitCodes.visMillimeters, 2);
+				int y = cy.get_ResultInt(VisUnitCodes.visMillimeters, 2);
+				return new System.Drawing.Point(x, y);
+			}
+			set
+			{
+				Cell cx = Shape.get_Cells("PinX");
+				Cell cy = Shape.get_Cells("PinY");
+
+				// Set the X and Y coordinates.
+				cx.set_ResultFromInt(VisUnitCodes.visMillimeters, value.X);
+				cy.set_ResultFromInt(VisUnitCodes.visMillimeters, value.Y);
+			}
+		}
+				
+		/// <summary>
+		/// Shape size.
+		/// </summary>
+		public virtual System.Drawing.Size Size
+		{
+			get
+			{
+				Cell cw = shape.get_Cells("Width");
+				Cell ch = shape.get_Cells("Height");
+				int w = cw.get_ResultInt(VisUnitCodes.visMillimeters, 2);
+				int h = ch.get_ResultInt(VisUnitCodes.visMillimeters, 2);
+				return new System.Drawing.Size(w, h);
+			}
+			set
+			{
+				try
+				{
+					Cell cw = shape.get_Cells("Width");
+					Cell ch = shape.get_Cells("Height");
+
+					// Set the Width and Height in mm.
+					cw.set_ResultFromInt(VisUnitCodes.visMillimeters, value.Width);
+					ch.set_ResultFromInt(VisUnitCodes.visMillimeters, value.Height);
+				}
+				catch{}
+			}
+		}
+
+		public virtual string VisioGuid
+		{
+			get
+			{
+				if (visioGuid == null)
+				{
+					this.visioGuid = this.shape.get_UniqueID((short)VisUniqueIDArgs.visGetGUID);
+				}
+				return this.visioGuid;
+			}
+		}
+
+		/// <summary>
+		/// Gets and sets ElementType.
+		/// </summary>
+		public virtual PrireNor.PM.BPMN.ElementType ElementType
+		{
+			get
+			{
+				return elementType;
+			}
+			set
+			{
+				elementType = value;
+			}
+		}
+
+		/// <summary>
+		/// Gets or sets the parent Visio document associated to this shape's instance.
+		/// </summary>
+		public VisioDocument ParentDocument
+		{
+			get
+			{
+				return this.parentDocument;
+			}
+			set
+			{
+				this.parentDocument = value;
+			}
+		}
+
+		/// <summary>
+		/// Gets or sets the parent VisioDiagram associated to this shape's instance.
+		/// </summary>
+		public VisioDiagram ParentDiagram
+		{
+			get
+			{
+				return this.parentDiagram;
+			}
+			set
+			{
+				this.parentDiagram = value;
+			}
+		}
+		#endregion
+
+		#region Class constructors
+
+		/// <summary>
+		/// Class constructor.
+		/// </summary>
+		/// <param name="parentDocument">
+		/// The parent Visio document.
+		/// </param>
+		/// <param name="parentDiagram">
+		/// The parent Visio diagram.
+		/// </param>
+		/// <param name="shape">
+		/// The Visio shape.
+		/// </param>
+		public VisioShape(VisioDocument parentDocument, VisioDiagram parentDiagram, Microsoft.Office.Interop.Visio.Shape shape)
+		{
+			if(parentDocument == null)
+			{
+				VisioException VisioEx = new VisioException(VisioExceptionType.VisioInvalidParameterValueError);
+				throw VisioEx;
+			}
+			if(shape == null)
+			{
+				VisioException VisioEx = new VisioException(VisioExceptionType.VisioNullParameterValueError);
+				throw VisioEx;
+			}
+			this.parentDocument = parentDocument;
+			this.parentDiagram = parentDiagram;
+			this.shape = shape;
+		}
+		/// <summary>
+		/// Class constructor.
+		/// </summary>
+		/// <param name="parentDocument">
+		/// The parent Visio document.
+		/// </param>
+		/// <param name="parentDiagram">
+		/// The parent Visio diagram.
+		/// </param>
+		/// <param name="shape">
+		/// The Visio shape.
+		/// </param>
+		public VisioShape(VisioDocument parentDocument, VisioDiagram parentDiagram, Microsoft.Office.Interop.Visio.Shape shape, ElementType elementType)
+		{
+			if(parentDocument == null)
+			{
+				VisioException VisioEx = new VisioException(VisioExceptionType.VisioInvalidParameterValueError);
+				throw VisioEx;
+			}
+			if(shape == null)
+			{
+				VisioException VisioEx = new VisioException(VisioExceptionType.VisioNullParameterValueError);
+				throw VisioEx;
+			}
+			this.parentDocument = parentDocument;
+			this.parentDiagram = parentDiagram;
+			this.shape = shape;
+			this.elementType = elementType;
+		}
+		/// <summary>
+		/// Class constructor.
+		/// </summary>
+		/// <param name="parentDocument">
+		/// The parent Visio document.
+		/// </param>
+		/// <param name="parentDiagram">
+		/// The parent Visio diagram.
+		/// </param>
+		/// <param name="shapeMaster">
+		/// The Visio master shape.
+		/// </param>
+		/// <param name="text">
+		/// The shape text.
+		/// </param>
+		/// <param name="location">
+		/// The shape location.
+		/// </param>
+		public VisioShape(VisioDocument parentDocument, VisioDiagram parentDiagram, Microsoft.Office.Interop.Visio.Master shapeMaster, string text, System.Drawing.Point location)
+		{
+			if(parentDocument == null)
+			{
+				VisioException VisioEx = new VisioException(VisioExceptionType.VisioInvalidParameterValueError);
+				throw VisioEx;
+			}
+			if(shapeMaster == null)
+			{
+				VisioException VisioEx = new VisioException(VisioExceptionType.VisioNullParameterTypeError);
+				throw VisioEx;
+			}
+			this.parentDocument = parentDocument;
+			this.parentDiagram = parentDiagram;
+			shape = (Shape)parentDiagram.Page.Drop(shapeMaster, 1, 1);
+			shape.Text = text;
+			Location = location;
+		}
+
+		/// <summary>
+		/// Class constructor.
+		/// </summary>
+		/// <param name="parentDocument">
+		/// The parent Visio document.
+		/// </param>
+		/// <param name="parentDiagram">
+		/// The parent Visio diagram.
+		/// </param>
+		/// <param name="shapeMaster">
+		/// The Visio master shape.
+		/// </param>
+		/// <param name="text">
+		/// The shape text.
+		/// </param>
+		/// <param name="location">
+		/// The shape location.
+		/// </param>
+		/// <param name="size">
+		/// The shape size.
+		/// </param>
+		public VisioShape(VisioDocument parentDocument, VisioDiagram parentDiagram, Microsoft.Office.Interop.Visio.Master shapeMaster, string text, System.Drawing.Point location, System.Drawing.Size size)
+		{
+			if(parentDocument == null)
+			{
+				VisioException VisioEx = new VisioException(VisioExceptionType.VisioInvalidParameterValueError);
+				throw VisioEx;
+			}
+			if(shapeMaster == null)
+			{
+				VisioException VisioEx = new VisioException(VisioExceptionType.VisioNullParameterTypeError);
+				throw VisioEx;
+			}
+			this.parentDocument = parentDocument;
+			this.parentDiagram = parentDiagram;
+			shape = (Shape)parentDiagram.Page.Drop(shapeMaster, 1, 1);
+			try
+			{
+				shape.Text = text;
+			}catch{}
+			Location = location;
+			Size = size;
+		}
+		#endregion
+		public BPMN.GraphicalElementDescriptor GetGraphicalElementDescriptor()
+		{
+			GraphicalElementDescriptor tmpDescriptor = new GraphicalElementDescriptor();
+			switch(this.elementType)
+			{
+				case PrireNor.PM.BPMN.ElementType.POOL:
+					tmpDescriptor.Type = GraphicalElementType.SWIM_LANE;
+					tmpDescriptor.SwimlaneDescription = SwimlaneType.POOL;
+					break;
+				case PrireNor.PM.BPMN.ElementType.LANE:
+					tmpDescriptor.Type = GraphicalElementType.SWIM_LANE;
+					tmpDescriptor.SwimlaneDescription = SwimlaneType.LANE;
+					break;
+				case PrireNor.PM.BPMN.ElementType.TEXT_ANNOTATION:
+					tmpDescriptor.Type = GraphicalElementType.ARTIFACT;
+					tmpDescriptor.ArtifactDescription = ArtifactType.TEXT_ANNOTATION;
+					break;
+				case PrireNor.PM.BPMN.ElementType.DATA_OBJECT:
+					tmpDescriptor.Type = GraphicalElementType.ARTIFACT;
+					tmpDescriptor.ArtifactDescription = ArtifactType.DATA_OBJECT;
+					break;
+				case PrireNor.PM.BPMN.ElementType.GROUP:
+					tmpDescriptor.Type = GraphicalElementType.ARTIFACT;
+					tmpDescriptor.ArtifactDescription = ArtifactType.GROUP;
+					break;
+				case PrireNor.PM.BPMN.ElementType.OTHER_TASK:
+					tmpDescriptor.Type = GraphicalElementType.FLOW_OBJECT;
+					tmpDescriptor.FlowObjectDescription = new FlowObjectDescriptor();
+					tmpDescriptor.FlowObjectDescription.Type = FlowObjectType.ACTIVITY;
+					tmpDescriptor.FlowObjectDescription.ActivityDescription = new ActivityDescriptor();
+					tmpDescriptor.FlowObjectDescription.ActivityDescription.Type = ActivityType.TASK;
+					tmpDescriptor.FlowObjectDescription.ActivityDescription.TaskType = TaskType.UNSPECIFIED;
+					break;
+				case PrireNor.PM.BPMN.ElementType.USER_TASK:
+					tmpDescriptor.Type = GraphicalElementType.FLOW_OBJECT;
+					tmpDescriptor.FlowObjectDescription = new FlowObjectDescriptor();
+					tmpDescriptor.FlowObjectDescription.Type = FlowObjectType.ACTIVITY;
+					tmpDescriptor.FlowObjectDescription.ActivityDescription = new ActivityDescriptor();
+					tmpDescriptor.FlowObjectDescription.ActivityDescription.Type = ActivityType.TASK;
+					tmpDescriptor.FlowObjectDescription.ActivityDescription.TaskType = TaskType.USER;
+					break;
+				case PrireNor.PM.BPMN.ElementType.SEND_TASK:
+					tmpDescriptor.Type = GraphicalElementType.FLOW_OBJECT;
+					tmpDescriptor.FlowObjectDescription = new FlowObjectDescriptor();
+					tmpDescriptor.FlowObjectDescription.Type = FlowObjectType.ACTIVITY;
+					tmpDescriptor.FlowObjectDescription.ActivityDescription = new ActivityDescriptor();
+					tmpDescriptor.FlowObjectDescription.ActivityDescription.Type = ActivityType.TASK;
+					tmpDescriptor.FlowObjectDescription.ActivityDescription.TaskType = TaskType.SEND;
+					break;
+				case PrireNor.PM.BPMN.ElementType.RECEIVE_TASK:
+					tmpDescriptor.Type = GraphicalElementType.FLOW_OBJECT;
+					tmpDescriptor.FlowObjectDescription = new FlowObjectDescriptor();
+					tmpDescriptor.FlowObjectDescription.Type = FlowObjectType.ACTIVITY;
+					tmpDescriptor.FlowObjectDescription.ActivityDescription = new ActivityDescriptor();
+					tmpDescriptor.FlowObjectDescription.ActivityDescription.Type = ActivityType.TASK;
+					tmpDescriptor.FlowObjectDescription.ActivityDescription.TaskType = TaskType.RECEIVE;
+					break;
+				case PrireNor.PM.BPMN.ElementType.SCRIPT_TASK:
+					tmpDescriptor.Type = GraphicalElementType.FLOW_OBJECT;
+					tmpDescriptor.FlowObjectDescription = new FlowObjectDescriptor();
+					tmpDescriptor.FlowObjectDescription.Type = FlowObjectType.ACTIVITY;
+					tmpDescriptor.FlowObjectDescription.ActivityDescription = new ActivityDescriptor();
+					tmpDescriptor.FlowObjectDescription.ActivityDescription.Type = ActivityType.TASK;
+					tmpDescriptor.FlowObjectDescription.ActivityDescription.TaskType = TaskType.SCRIPT;
+					break;
+				case PrireNor.PM.BPMN.ElementType.SERVICE_TASK:
+					tmpDescriptor.Type = GraphicalElementType.FLOW_OBJECT;
+					tmpDescriptor.FlowObjectDescription = new FlowObjectDescriptor();
+					tmpDescriptor.FlowObjectDescription.Type = FlowObjectType.ACTIVITY;
+					tmpDescriptor.FlowObjectDescription.ActivityDescription = new ActivityDescriptor();
+					tmpDescriptor.FlowObjectDescription.ActivityDescription.Type = ActivityType.TASK;
+					tmpDescriptor.FlowObjectDescription.ActivityDescription.TaskType = TaskType.SERVICE;
+					break;
+				case PrireNor.PM.BPMN.ElementType.BUSINESS_RULE_TASK:
+					tmpDescriptor.Type = GraphicalElementType.FLOW_OBJECT;
+					tmpDescriptor.FlowObjectDescription = new FlowObjectDescriptor();
+					tmpDescriptor.FlowObjectDescription.Type = FlowObjectType.ACTIVITY;
+					tmpDescriptor.FlowObjectDescription.ActivityDescription = new ActivityDescriptor();
+					tmpDescriptor.FlowObjectDescription.ActivityDescription.Type = ActivityType.TASK;
+					tmpDescriptor.FlowObjectDescription.ActivityDescription.TaskType = TaskType.BUSSINES_RULE;
+					break;
+				case PrireNor.PM.BPMN.ElementType.MANUAL_TASK:
+					tmpDescriptor.Type = GraphicalElementType.FLOW_OBJECT;
+					tmpDescriptor.FlowObjectDescription = new FlowObjectDescriptor();
+					tmpDescriptor.FlowObjectDescription.Type = FlowObjectType.ACTIVITY;
+					tmpDescriptor.FlowObjectDescription.ActivityDescription = new ActivityDescriptor();
+					tmpDescriptor.FlowObjectDescription.ActivityDescription.Type = ActivityType.TASK;
+					tmpDescriptor.FlowObjectDescription.ActivityDescription.TaskType = TaskType.MANUAL;
+					break;
+				case PrireNor.PM.BPMN.ElementType.SUB_PROCESS_EXPANDED:
+					tmpDescriptor.Type = GraphicalElementType.FLOW_OBJECT;
+					tmpDescriptor.FlowObjectDescription = new FlowObjectDescriptor();
+					tmpDescriptor.FlowObjectDescription.Type = FlowObjectType.ACTIVITY;
+					tmpDescriptor.FlowObjectDescription.ActivityDescription = new ActivityDescriptor();
+					tmpDescriptor.FlowObjectDescription.ActivityDescription.Type = ActivityType.SUB_PROCESS;
+					tmpDescriptor.FlowObjectDescription.ActivityDescription.SubProcessType = SubProcessType.EXPANDED;
+					break;
+				case PrireNor.PM.BPMN.ElementType.SUB_PROCESS_COLLAPSED:
+					tmpDescriptor.Type = GraphicalElementType.FLOW_OBJECT;
+					tmpDescriptor.FlowObjectDescription = new FlowObjectDescriptor();
+					tmpDescriptor.FlowObjectDescription.Type = FlowObjectType.ACTIVITY;
+					tmpDescriptor.FlowObjectDescription.ActivityDescription = new ActivityDescriptor();
+					tmpDescriptor.FlowObjectDescription.ActivityDescription.Type = ActivityType.SUB_PROCESS;
+					tmpDescriptor.FlowObjectDescription.ActivityDescription.SubProcessType = SubProcessType.COLLAPSED;
+					break;
+				case PrireNor.PM.BPMN.ElementType.SUB_PROCESS_EVENT:
+					tmpDescriptor.Type = GraphicalElementType.FLOW_OBJECT;
+					tmpDescriptor.FlowObjectDescription = new FlowObjectDescriptor();
+					tmpDescriptor.FlowObjectDescription.Type = FlowObjectType.ACTIVITY;
+					tmpDescriptor.FlowObjectDescription.ActivityDescription = new ActivityDescriptor();
+					tmpDescriptor.FlowObjectDescription.ActivityDescription.Type = ActivityType.SUB_PROCESS;
+					tmpDescriptor.FlowObjectDescription.ActivityDescription.SubProcessType = SubProcessType.EVENT_SUB_PROCESS;
+					break;
+				case PrireNor.PM.BPMN.ElementType.EXCLUSIVE_GATEWAY:
+					tmpDescriptor.Type = GraphicalElementType.FLOW_OBJECT;
+					tmpDescriptor.FlowObjectDescription = new FlowObjectDescriptor();
+					tmpDescriptor.FlowObjectDescription.Type = FlowObjectType.EVENT_ROUTE;
+					tmpDescriptor.FlowObjectDescription.GatewayDescription = new GatewayDescriptor();
+					tmpDescriptor.FlowObjectDescription.GatewayDescription.Type = GatewayType.EXCLUSIVE;
+					tmpDescriptor.FlowObjectDescription.GatewayDescription.ExclusiveType = ExclusiveType.DATA;
+					break;
+				case PrireNor.PM.BPMN.ElementType.INCLUSIVE_GATEWAY:
+					tmpDescriptor.Type = GraphicalElementType.FLOW_OBJECT;
+					tmpDescriptor.FlowObjectDescription = new FlowObjectDescriptor();
+					tmpDescriptor.FlowObjectDescription.Type = FlowObjectType.EVENT_ROUTE;
+					tmpDescriptor.FlowObjectDescription.GatewayDescription = new GatewayDescriptor();
+					tmpDescriptor.FlowObjectDescription.GatewayDescription.Type = GatewayType.EXCLUSIVE;
+					tmpDescriptor.FlowObjectDescription.GatewayDescription.ExclusiveType = ExclusiveType.EVENT;
+					break;
+				case PrireNor.PM.BPMN.ElementType.PARALLEL_GATEWAY:
+					tmpDescriptor.Type = GraphicalElementType.FLOW_OBJECT;
+					tmpDescriptor.FlowObjectDescription = new FlowObjectDescriptor();
+					tmpDescriptor.FlowObjectDescription.Type = FlowObjectType.EVENT_ROUTE;
+					tmpDescriptor.FlowObjectDescription.GatewayDescription = new GatewayDescriptor();
+					tmpDescriptor.FlowObjectDescription.GatewayDescription.Type = GatewayType.PARALLEL;
+					break;
+				case PrireNor.PM.BPMN.ElementType.COMPLEX_GATEWAY:
+					tmpDescriptor.Type = GraphicalElementType.FLOW_OBJECT;
+					tmpDescriptor.FlowObjectDescription = new FlowObjectDescriptor();
+					tmpDescriptor.FlowObjectDescription.Type = FlowObjectType.EVENT_ROUTE;
+					tmpDescriptor.FlowObjectDescription.GatewayDescription = new GatewayDescriptor();
+					tmpDescriptor.FlowObjectDescription.GatewayDescription.Type = GatewayType.COMPLEX;
+					break;
+				case PrireNor.PM.BPMN.ElementType.EVENT_BASED_GATEWAY:
+					tmpDescriptor.Type = GraphicalElementType.FLOW_OBJECT;
+					tmpDescriptor.FlowObjectDescription = new FlowObjectDescriptor();
+					tmpDescriptor.FlowObjectDescription.Type = FlowObjectType.EVENT_ROUTE;
+					tmpDescriptor.FlowObjectDescription.GatewayDescription = new GatewayDescriptor();
+					tmpDescriptor.FlowObjectDescription.GatewayDescription.Type = GatewayType.EVENT;
+					break;
+				case PrireNor.PM.BPMN.ElementType.NONE_EVENT:
+					tmpDescriptor.Type = GraphicalElementType.FLOW_OBJECT;
+					tmpDescriptor.FlowObjectDescription = new FlowObjectDescriptor();
+					tmpDescriptor.FlowObjectDescription.Type = FlowObjectType.EVENT;
+					tmpDescriptor.FlowObjectDescription.EventDescription = new EventDescriptor();
+					tmpDescriptor.FlowObjectDescription.EventDescription.Type = EventType.START;
+					tmpDescriptor.FlowObjectDescription.EventDescription.EventDetailType = EventDetailType.NONE;
+					break;
+				case PrireNor.PM.BPMN.ElementType.MESSAGE_EVENT:
+					tmpDescriptor.Type = GraphicalElementType.FLOW_OBJECT;
+					tmpDescriptor.FlowObjectDescription = new FlowObjectDescriptor();
+					tmpDescriptor.FlowObjectDescription.Type = FlowObjectType.EVENT;
+					tmpDescriptor.FlowObjectDescription.EventDescription = new EventDescriptor();
+					tmpDescriptor.FlowObjectDescription.EventDescription.Type = EventType.START;
+					tmpDescriptor.FlowObjectDescription.EventDescription.EventDetailType = EventDetailType.MESSAGE;
+					break;
+				case PrireNor.PM.BPMN.ElementType.TIMER_EVENT:
+					tmpDescriptor.Type = GraphicalElementType.FLOW_OBJECT;
+					tmpDescriptor.FlowObjectDescription = new FlowObjectDescriptor();
+					tmpDescriptor.FlowObjectDescription.Type = FlowObjectType.EVENT;
+					tmpDescriptor.FlowObjectDescription.EventDescription = new EventDescriptor();
+					tmpDescriptor.FlowObjectDescription.EventDescription.Type = EventType.START;
+					tmpDescriptor.FlowObjectDescription.EventDescription.EventDetailType = EventDetailType.TIME;
+					break;
+				case PrireNor.PM.BPMN.ElementType.ESCALATION_EVENT:
+					tmpDescriptor.Type = GraphicalElementType.FLOW_OBJECT;
+					tmpDescriptor.FlowObjectDescription = new FlowObjectDescriptor();
+					tmpDescriptor.FlowObjectDescription.Type = FlowObjectType.EVENT;
+					tmpDescriptor.FlowObjectDescription.EventDescription = new EventDescriptor();
+					tmpDescriptor.FlowObjectDescription.EventDescription.Type = EventType.START;
+					tmpDescriptor.FlowObjectDescription.EventDescription.EventDetailType = EventDetailType.ESCALATION;
+					break;
+				case PrireNor.PM.BPMN.ElementType.CONDITIONAL_EVENT:
+					tmpDescriptor.Type = GraphicalElementType.FLOW_OBJECT;
+					tmpDescriptor.FlowObjectDescription = new FlowObjectDescriptor();
+					tmpDescriptor.FlowObjectDescription.Type = FlowObjectType.EVENT;
+					tmpDescriptor.FlowObjectDescription.EventDescription = new EventDescriptor();
+					tmpDescriptor.FlowObjectDescription.EventDescription.Type = EventType.START;
+					tmpDescriptor.FlowObjectDescription.EventDescription.EventDetailType = EventDetailType.CONDITIONAL;
+					break;
+				case PrireNor.PM.BPMN.ElementType.SIGNAL_EVENT:
+					tmpDescriptor.Type = GraphicalElementType.FLOW_OBJECT;
+					tmpDescriptor.FlowObjectDescription = new FlowObjectDescriptor();
+					tmpDescriptor.FlowObjectDescription.Type = FlowObjectType.EVENT;
+					tmpDescriptor.FlowObjectDescription.EventDescription = new EventDescriptor();
+					tmpDescriptor.FlowObjectDescription.EventDescription.Type = EventType.START;
+					tmpDescriptor.FlowObjectDescription.EventDescription.EventDetailType = EventDetailType.SIGNAL;
+					break;
+				case PrireNor.PM.BPMN.ElementType.NONE_INT_EVENT:
+					tmpDescriptor.Type = GraphicalElementType.FLOW_OBJECT;
+					tmpDescriptor.FlowObjectDescription = new FlowObjectDescriptor();
+					tmpDescriptor.FlowObjectDescription.Type = FlowObjectType.EVENT;
+					tmpDescriptor.FlowObjectDescription.EventDescription = new EventDescriptor();
+					tmpDescriptor.FlowObjectDescription.EventDescription.Type = EventType.INTERMEDIATE;
+					tmpDescriptor.FlowObjectDescription.EventDescription.EventDetailType = EventDetailType.NONE;
+					break;
+				case PrireNor.PM.BPMN.ElementType.MESSAGE_INT_EVENT:
+					tmpDescriptor.Type = GraphicalElementType.FLOW_OBJECT;
+					tmpDescriptor.FlowObjectDescription = new FlowObjectDescriptor();
+					tmpDescriptor.FlowObjectDescription.Type = FlowObjectType.EVENT;
+					tmpDescriptor.FlowObjectDescription.EventDescription = new EventDescriptor();
+					tmpDescriptor.FlowObjectDescription.EventDescription.Type = EventType.INTERMEDIATE;
+					tmpDescriptor.FlowObjectDescription.EventDescription.EventDetailType = EventDetailType.MESSAGE;
+					break;
+				case PrireNor.PM.BPMN.ElementType.ERROR_EVENT:
+					tmpDescriptor.Type = GraphicalElementType.FLOW_OBJECT;
+					tmpDescriptor.FlowObjectDescription = new FlowObjectDescriptor();
+					tmpDescriptor.FlowObjectDescription.Type = FlowObjectType.EVENT;
+					tmpDescriptor.FlowObjectDescription.EventDescription = new EventDescriptor();
+					tmpDescriptor.FlowObjectDescription.EventDescription.Type = EventType.INTERMEDIATE;
+					tmpDescriptor.FlowObjectDescription.EventDescription.EventDetailType = EventDetailType.ERROR;
+					break;
+				case PrireNor.PM.BPMN.ElementType.CANCEL_EVENT:
+					tmpDescriptor.Type = GraphicalElementType.FLOW_OBJECT;
+					tmpDescriptor.FlowObjectDescription = new FlowObjectDescriptor();
+					tmpDescriptor.FlowObjectDescription.Type = FlowObjectType.EVENT;
+					tmpDescriptor.FlowObjectDescription.EventDescription = new EventDescriptor();
+					tmpDescriptor.FlowObjectDescription.EventDescription.Type = EventType.INTERMEDIATE;
+					tmpDescriptor.FlowObjectDescription.EventDescription.EventDetailType = EventDetailType.CANCEL;
+					break;
+				case PrireNor.PM.BPMN.ElementType.COMPENSATION_EVENT:
+					tmpDescriptor.Type = GraphicalElementType.FLOW_OBJECT;
+					tmpDescriptor.FlowObjectDescription = new FlowObjectDescriptor();
+					tmpDescriptor.FlowObjectDescription.Type = FlowObjectType.EVENT;
+					tmpDescriptor.FlowObjectDescription.EventDescription = new EventDescriptor();
+					tmpDescriptor.FlowObjectDescription.EventDescription.Type = EventType.INTERMEDIATE;
+					tmpDescriptor.FlowObjectDescription.EventDescription.EventDetailType = EventDetailType.COMPENSATION;
+					break;
+				case PrireNor.PM.BPMN.ElementType.CONDITIONAL_INT_EVENT:
+					tmpDescriptor.Type = GraphicalElementType.FLOW_OBJECT;
+					tmpDescriptor.FlowObjectDescription = new FlowObjectDescriptor();
+					tmpDescriptor.FlowObjectDescription.Type = FlowObjectType.EVENT;
+					tmpDescriptor.FlowObjectDescription.EventDescription = new EventDescriptor();
+					tmpDescriptor.FlowObjectDescription.EventDescription.Type = EventType.INTERMEDIATE;
+					tmpDescriptor.FlowObjectDescription.EventDescription.EventDetailType = EventDetailType.CONDITIONAL;
+					break;
+				case PrireNor.PM.BPMN.ElementType.LINK_EVENT:
+					tmpDescriptor.Type = GraphicalElementType.FLOW_OBJECT;
+					tmpDescriptor.FlowObjectDescription = new FlowObjectDescriptor();
+					tmpDescriptor.FlowObjectDescription.Type = FlowObjectType.EVENT;
+					tmpDescriptor.FlowObjectDescription.EventDescription = new EventDescriptor();
+					tmpDescriptor.FlowObjectDescription.EventDescription.Type = EventType.INTERMEDIATE;
+					tmpDescriptor.FlowObjectDescription.EventDescription.EventDetailType = EventDetailType.LINK;
+					break;
+				case PrireNor.PM.BPMN.ElementType.SIGNAL_INT_EVENT:
+					tmpDescriptor.Type = GraphicalElementType.FLOW_OBJECT;
+					tmpDescriptor.FlowObjectDescription = new FlowObjectDescriptor();
+					tmpDescriptor.FlowObjectDescription.Type = FlowObjectType.EVENT;
+					tmpDescriptor.FlowObjectDescription.EventDescription = new EventDescriptor();
+					tmpDescriptor.FlowObjectDescription.EventDescription.Type = EventType.INTERMEDIATE;
+					tmpDescriptor.FlowObjectDescription.EventDescription.EventDetailType = EventDetailType.SIGNAL;
+					break;
+				case PrireNor.PM.BPMN.ElementType.NONE_END_EVENT:
+					tmpDescriptor.Type = GraphicalElementType.FLOW_OBJECT;
+					tmpDescriptor.FlowObjectDescription = new FlowObjectDescriptor();
+					tmpDescriptor.FlowObjectDescription.Type = FlowObjectType.EVENT;
+					tmpDescriptor.FlowObjectDescription.EventDescription = new EventDescriptor();
+					tmpDescriptor.FlowObjectDescription.EventDescription.Type = EventType.END;
+					tmpDescriptor.FlowObjectDescription.EventDescription.EventDetailType = EventDetailType.NONE;
+					break;
+				case PrireNor.PM.BPMN.ElementType.MESSAGE_END_EVENT:
+					tmpDescriptor.Type = GraphicalElementType.FLOW_OBJECT;
+					tmpDescriptor.FlowObjectDescription = new FlowObjectDescriptor();
+					tmpDescriptor.FlowObjectDescription.Type = FlowObjectType.EVENT;
+					tmpDescriptor.FlowObjectDescription.EventDescription = new EventDescriptor();
+					tmpDescriptor.FlowObjectDescription.EventDescription.Type = EventType.END;
+					tmpDescriptor.FlowObjectDescription.EventDescription.EventDetailType = EventDetailType.MESSAGE;
+					break;
+				case PrireNor.PM.BPMN.ElementType.TIMER_END_EVENT:
+					tmpDescriptor.Type = GraphicalElementType.FLOW_OBJECT;
+					tmpDescriptor.FlowObjectDescription = new FlowObjectDescriptor();
+					tmpDescriptor.FlowObjectDescription.Type = FlowObjectType.EVENT;
+					tmpDescriptor.FlowObjectDescription.EventDescription = new EventDescriptor();
+					tmpDescriptor.FlowObjectDescription.EventDescription.Type = EventType.END;
+					tmpDescriptor.FlowObjectDescription.EventDescription.EventDetailType = EventDetailType.TIME;
+					break;
+				case PrireNor.PM.BPMN.ElementType.COMPENSATION_END_EVENT:
+					tmpDescriptor.Type = GraphicalElementType.FLOW_OBJECT;
+					tmpDescriptor.FlowObjectDescription = new FlowObjectDescriptor();
+					tmpDescriptor.FlowObjectDescription.Type = FlowObjectType.EVENT;
+					tmpDescriptor.FlowObjectDescription.EventDescription = new EventDescriptor();
+					tmpDescriptor.FlowObjectDescription.EventDescription.Type = EventType.END;
+					tmpDescriptor.FlowObjectDescription.EventDescription.EventDetailType = EventDetailType.COMPENSATION;
+					break;
+				case PrireNor.PM.BPMN.ElementType.ESCALATION_END_EVENT:
+					tmpDescriptor.Type = GraphicalElementType.FLOW_OBJECT;
+					tmpDescriptor.FlowObjectDescription = new FlowObjectDescriptor();
+					tmpDescriptor.FlowObjectDescription.Type = FlowObjectType.EVENT;
+					tmpDescriptor.FlowObjectDescription.EventDescription = new EventDescriptor();
+					tmpDescriptor.FlowObjectDescription.EventDescription.Type = EventType.END;
+					tmpDescriptor.FlowObjectDescription.EventDescription.EventDetailType = EventDetailType.ESCALATION;
+					break;
+				case PrireNor.PM.BPMN.ElementType.TERMINATE_END_EVENT:
+					tmpDescriptor.Type = GraphicalElementType.FLOW_OBJECT;
+					tmpDescriptor.FlowObjectDescription = new FlowObjectDescriptor();
+					tmpDescriptor.FlowObjectDescription.Type = FlowObjectType.EVENT;
+					tmpDescriptor.FlowObjectDescription.EventDescription = new EventDescriptor();
+					tmpDescriptor.FlowObjectDescription.EventDescription.Type = EventType.END;
+					tmpDescriptor.FlowObjectDescription.EventDescription.EventDetailType = EventDetailType.TERMINATE;
+					break;
+				case PrireNor.PM.BPMN.ElementType.CONDITIONAL_END_EVENT:
+					tmpDescriptor.Type = GraphicalElementType.FLOW_OBJECT;
+					tmpDescriptor.FlowObjectDescription = new FlowObjectDescriptor();
+					tmpDescriptor.FlowObjectDescription.Type = FlowObjectType.EVENT;
+					tmpDescriptor.FlowObjectDescription.EventDescription = new EventDescriptor();
+					tmpDescriptor.FlowObjectDescription.EventDescription.Type = EventType.END;
+					tmpDescriptor.FlowObjectDescription.EventDescription.EventDetailType = EventDetailType.CONDITIONAL;
+					break;
+				case PrireNor.PM.BPMN.ElementType.ERROR_END_EVENT:
+					tmpDescriptor.Type = GraphicalElementType.FLOW_OBJECT;
+					tmpDescriptor.FlowObjectDescription = new FlowObjectDescriptor();
+					tmpDescriptor.FlowObjectDescription.Type = FlowObjectType.EVENT;
+					tmpDescriptor.FlowObjectDescription.EventDescription = new EventDescriptor();
+					tmpDescriptor.FlowObjectDescription.EventDescription.Type = EventType.END;
+					tmpDescriptor.FlowObjectDescription.EventDescription.EventDetailType = EventDetailType.ERROR;
+					break;
+				case PrireNor.PM.BPMN.ElementType.CANCEL_END_EVENT:
+					tmpDescriptor.Type = GraphicalElementType.FLOW_OBJECT;
+					tmpDescriptor.FlowObjectDescription = new FlowObjectDescriptor();
+					tmpDescriptor.FlowObjectDescription.Type = FlowObjectType.EVENT;
+					tmpDescriptor.FlowObjectDescription.EventDescription = new EventDescriptor();
+					tmpDescriptor.FlowObjectDescription.EventDescription.Type = EventType.END;
+					tmpDescriptor.FlowObjectDescription.EventDescription.EventDetailType = EventDetailType.CANCEL;
+					break;
+				case PrireNor.PM.BPMN.ElementType.SIGNAL_END_EVENT:
+					tmpDescriptor.Type = GraphicalElementType.FLOW_OBJECT;
+					tmpDescriptor.FlowObjectDescription = new FlowObjectDescriptor();
+					tmpDescriptor.FlowObjectDescription.Type = FlowObjectType.EVENT;
+					tmpDescriptor.FlowObjectDescription.EventDescription = new EventDescriptor();
+					tmpDescriptor.FlowObjectDescription.EventDescription.Type = EventType.END;
+					tmpDescriptor.FlowObjectDescription.EventDescription.EventDetailType = EventDetailType.SIGNAL;
+					break;
+				case PrireNor.PM.BPMN.ElementType.SEQUENCE_FLOW:
+					tmpDescriptor.Type = GraphicalElementType.CONNECTING_OBJECT;
+					tmpDescriptor.ConnectingObjectDescription = ConnectingObjectType.SEQUENCE_FLOW;
+					break;
+				case PrireNor.PM.BPMN.ElementType.MESSAGE_FLOW:
+					tmpDescriptor.Type = GraphicalElementType.CONNECTING_OBJECT;
+					tmpDescriptor.ConnectingObjectDescription = ConnectingObjectType.MESSAGE_FLOW;
+					break;
+				case PrireNor.PM.BPMN.ElementType.ASSOCIATION:
+					tmpDescriptor.Type = GraphicalElementType.CONNECTING_OBJECT;
+					tmpDescriptor.ConnectingObjectDescription = ConnectingObjectType.ASSOCIATION;
+					break;
+			}
+			return tmpDescriptor;
+		}
+	}
+}
