@@ -326,7 +326,7 @@ namespace PrireNor.PM.Visio
         /// Gets the visio path
         /// </summary>
         /// <returns></returns>
-        string GetVisioPath()
+        protected virtual string GetVisioPath()
         {
             string visioPath = string.Empty;
 
@@ -385,7 +385,7 @@ namespace PrireNor.PM.Visio
         /// Gets the visio object
         /// </summary>
         /// <returns></returns>
-        Visio.Application GetVisioObject(Form parentForm)
+        protected virtual Visio.Application GetVisioObject(Form parentForm)
         {
             Visio.Application vsoApplication = null;
             int isVisioNotYetStarted = 0;

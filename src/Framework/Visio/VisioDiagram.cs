@@ -9,8 +9,6 @@ using PrireNor.PM.BPMN;
 
 using PrireNor.PM.BusinessLogic.Framework;
 using PrireNor.PM.Util;
-using PrireNor.PM.Util.Log;
-using PrireNor.PM.Util.ExceptionHandling;
 
 namespace PrireNor.PM.Visio
 {
@@ -197,53 +195,53 @@ namespace PrireNor.PM.Visio
 						case ElementType.Milestone:
 							this.milestones.Add(new VisioMilestone(this.Document, this, shape, elementType));
 							break;
-						case ElementType.Intermediate:
-						case ElementType.Task:
-						case ElementType.Start:
-						case ElementType.Service:
-						case ElementType.Send:
-						case ElementType.Recieve:
-						case ElementType.Manual:
-						case ElementType.Complex:
-						case ElementType.Business:
-						case ElementType.Message:
-						case ElementType.Timer:
-						case ElementType.Error:
-						case ElementType.Cancel:
-						case ElementType.Compensation:
-						case ElementType.Rule:
-						case ElementType.Multiple:
-						case ElementType.Terminate:
-						case ElementType.SubProcess:
-						case ElementType.EmbeddedSubProcess:
-						case ElementType.CallActivity:
+						case ElementType.DataObject:
 						case ElementType.Group:
-						case ElementType.End:
-						case ElementType.EndMessage:
-						case ElementType.EndMultiple:
-						case ElementType.EndError:
-						case ElementType.EndTerminate:
-						case ElementType.EndEscalation:
-						case ElementType.EndSignal:
-						case ElementType.Gateway:
-						case ElementType.GatewayAnd:
-						case ElementType.GatewayExclusive:
-						case ElementType.GatewayInclusive:
-						case ElementType.GatewayEvent:
+						case ElementType.Annotation:
+						case ElementType.NoneTask:
+						case ElementType.UserTask:
+						case ElementType.SendTask:
+						case ElementType.ReceiveTask:
+						case ElementType.ScriptTask:
+						case ElementType.ServiceTask:
+						case ElementType.BusinessRuleTask:
+						case ElementType.ManualTask:
+						case ElementType.EmbeddedSubProcess:
+						case ElementType.ReusableSubProcess:
+						case ElementType.EventSubProcess:
+						case ElementType.DataBasedGateway:
+						case ElementType.InclusiveGateway:
+						case ElementType.ParallelGateway:
 						case ElementType.ComplexGateway:
-						case ElementType.Conversation:
-						case ElementType.CallConversation:
-						case ElementType.TextAnnotation:
-						case ElementType.Data:
-						case ElementType.DataOutput:
-						case ElementType.DataInput:
-						case ElementType.DataStore:
-						case ElementType.MessageFlow:
-						case ElementType.Link:
+						case ElementType.EventBasedGateway:
+						case ElementType.NoneStart:
+						case ElementType.MessageStart:
+						case ElementType.TimerStart:
+						case ElementType.EscalationStart:
+						case ElementType.ConditionalStart:
+						case ElementType.SignalStart:
+						case ElementType.NoneIntermediate:
+						case ElementType.MessageIntermediate:
+						case ElementType.ErrorIntermediate:
+						case ElementType.CancelIntermediate:
+						case ElementType.CompensateIntermediate:
+						case ElementType.ConditionalIntermediate:
+						case ElementType.LinkIntermediate:
+						case ElementType.SignalIntermediate:
+						case ElementType.NoneEnd:
+						case ElementType.MessageEnd:
+						case ElementType.TimerEnd:
+						case ElementType.CompensateEnd:
+						case ElementType.EscalationEnd:
+						case ElementType.TerminateEnd:
+						case ElementType.ConditionalEnd:
+						case ElementType.ErrorEnd:
+						case ElementType.CancelEnd:
+						case ElementType.SignalEnd:
 							this.shapes.Add(new VisioShape(this.Document, this, shape, elementType));
 							break;
-						case ElementType.Connection:
-						case ElementType.AssociationWithNoArrow:
+						case ElementType.SequenceFlow:
+						case ElementType.MessageFlow:
 						case ElementType.Association:
 							this.lines.Add(new VisioTransition(this.Document, this, shape, elementType));
 							break;
@@ -531,26 +529,6 @@ namespace PrireNor.PM.Visio
 					}
 				}
 
-				foreach (GraphicalElement group in bpd.Groups)
-				{
-					Visio.Master masterGroup = this.Document.Application.StencilManager.GetVisioMaster(group);
-					if (masterGroup != null)
-					{
-						VisioShape visioGroup = new VisioShape(this.Document, this, masterGroup, group.Name,
-						                                   new Point((int) group.GraphicalProperties.Location.X + (int) (group.GraphicalProperties.Size.Width/2f),
-						                                             this.Size.Height - (int) group.GraphicalProperties.Location.Y -
-						                                             (int) (group.GraphicalProperties.Size.Height/2f)),
-						                                   new Size((int) group.GraphicalProperties.Size.Width,
-						                                            (int) group.GraphicalProperties.Size.Height));
-						this.shapes.Add(visioGroup);
-
-						if (!dictionary.ContainsKey(group.Id.Id.ToString()))
-						{
-							dictionary.Add(group.Id.Id.ToString(), visioGroup);
-						}
-					}
-				}
-
 				foreach (GraphicalElement e in pool.ProcessRef.GraphicalElements)
 				{
 					if (!(e is ConnectingObject))
@@ -578,6 +556,26 @@ namespace PrireNor.PM.Visio
 								dictionary.Add(e.Id.Id.ToString(), visioShape);
 							}
 						}
+					}
+				}
+			}
+
+			foreach (GraphicalElement group in bpd.Groups)
+			{
+				Visio.Master masterGroup = this.Document.Application.StencilManager.GetVisioMaster(group);
+				if (masterGroup != null)
+				{
+					VisioShape visioGroup = new VisioShape(this.Document, this, masterGroup, group.Name,
+					                                   new Point((int) group.GraphicalProperties.Location.X + (int) (group.GraphicalProperties.Size.Width/2f),
+					                                             this.Size.Height - (int) group.GraphicalProperties.Location.Y -
+					                                             (int) (group.GraphicalProperties.Size.Height/2f)),
+					                                   new Size((int) group.GraphicalProperties.Size.Width,
+					                                            (int) group.GraphicalProperties.Size.Height));
+					this.shapes.Add(visioGroup);
+
+					if (!dictionary.ContainsKey(group.Id.Id.ToString()))
+					{
+						dictionary.Add(group.Id.Id.ToString(), visioGroup);
 					}
 				}
 			}

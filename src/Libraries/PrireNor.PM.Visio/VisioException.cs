@@ -55,6 +55,46 @@ namespace PrireNor.PM.Visio
         /// <summary>
         /// Specifies Visio Stencil File Not Loaded
         /// </summary>
-        VisioStencilFileNotLoaded = 11                   
+        VisioStencilFileNotLoaded = 11,
+        /// <summary>
+        /// Specifies Visio Not Detected
+        /// </summary>
+        VisioNotDetected = 12,
+        /// <summary>
+        /// Specifies Visio File Does Not Exist
+        /// </summary>
+        VisioFileDoesNotExist = 13,
+        /// <summary>
+        /// Specifies Visio BPMN Stencil Not Detected
+        /// </summary>
+        VisioBPMNStencilNotDetected = 14,
+        /// <summary>
+        /// Specifies Invalid Visio Version
+        /// </summary>
+        InvalidVisioVersion = 15,
+        /// <summary>
+        /// Specifies Cannot Create Visio Application
+        /// </summary>
+        CannotCreateVisioApplication = 16,
+        /// <summary>
+        /// Specifies Visio Invalid Parameter Value Error
+        /// </summary>
+        VisioInvalidParameterValueError = 17,
+        /// <summary>
+        /// Specifies Visio Null Parameter Value Error
+        /// </summary>
+        VisioNullParameterValueError = 18,
+        /// <summary>
+        /// Specifies Visio Null Parameter Type Error
+        /// </summary>
+        VisioNullParameterTypeError = 19,
+        /// <summary>
+        /// Specifies Corrupt Process Definition
+        /// </summary>
+        CorruptProcessDefinition = 20,
+        /// <summary>
+        /// Specifies Stencil Stile Missing
+        /// </summary>
+        StencilStileMissing = 21
     }
 }

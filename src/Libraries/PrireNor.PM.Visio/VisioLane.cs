@@ -1,9 +1,10 @@
-using Visio = Microsoft.Office.Interop.Visio;
 using System.Drawing;
 using PrireNor.PM.BPMN;
 
 namespace PrireNor.PM.Visio
 {
+    using Visio = Microsoft.Office.Interop.Visio;
+
     /// <summary>
     /// Represents a visio Lane
     /// </summary>

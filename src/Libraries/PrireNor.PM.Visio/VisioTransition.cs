@@ -1,10 +1,11 @@
-using Visio = Microsoft.Office.Interop.Visio;
 using System;
 using System.Drawing;
 using PrireNor.PM.BPMN;
 
 namespace PrireNor.PM.Visio
 {
+    using Visio = Microsoft.Office.Interop.Visio;
+
     /// <summary>
     /// Represents a visio transition
     /// </summary>

@@ -315,27 +315,27 @@ namespace PrireNor.PM.Visio
 			GraphicalElementDescriptor tmpDescriptor = new GraphicalElementDescriptor();
 			switch(this.elementType)
 			{
-				case PrireNor.PM.BPMN.ElementType.POOL:
+				case PrireNor.PM.BPMN.ElementType.Pool:
 					tmpDescriptor.Type = GraphicalElementType.SWIM_LANE;
 					tmpDescriptor.SwimlaneDescription = SwimlaneType.POOL;
 					break;
-				case PrireNor.PM.BPMN.ElementType.LANE:
+				case PrireNor.PM.BPMN.ElementType.Lane:
 					tmpDescriptor.Type = GraphicalElementType.SWIM_LANE;
 					tmpDescriptor.SwimlaneDescription = SwimlaneType.LANE;
 					break;
-				case PrireNor.PM.BPMN.ElementType.TEXT_ANNOTATION:
+				case PrireNor.PM.BPMN.ElementType.Annotation:
 					tmpDescriptor.Type = GraphicalElementType.ARTIFACT;
 					tmpDescriptor.ArtifactDescription = ArtifactType.TEXT_ANNOTATION;
 					break;
-				case PrireNor.PM.BPMN.ElementType.DATA_OBJECT:
+				case PrireNor.PM.BPMN.ElementType.DataObject:
 					tmpDescriptor.Type = GraphicalElementType.ARTIFACT;
 					tmpDescriptor.ArtifactDescription = ArtifactType.DATA_OBJECT;
 					break;
-				case PrireNor.PM.BPMN.ElementType.GROUP:
+				case PrireNor.PM.BPMN.ElementType.Group:
 					tmpDescriptor.Type = GraphicalElementType.ARTIFACT;
 					tmpDescriptor.ArtifactDescription = ArtifactType.GROUP;
 					break;
-				case PrireNor.PM.BPMN.ElementType.OTHER_TASK:
+				case PrireNor.PM.BPMN.ElementType.NoneTask:
 					tmpDescriptor.Type = GraphicalElementType.FLOW_OBJECT;
 					tmpDescriptor.FlowObjectDescription = new FlowObjectDescriptor();
 					tmpDescriptor.FlowObjectDescription.Type = FlowObjectType.ACTIVITY;
@@ -343,7 +343,7 @@ namespace PrireNor.PM.Visio
 					tmpDescriptor.FlowObjectDescription.ActivityDescription.Type = ActivityType.TASK;
 					tmpDescriptor.FlowObjectDescription.ActivityDescription.TaskType = TaskType.UNSPECIFIED;
 					break;
-				case PrireNor.PM.BPMN.ElementType.USER_TASK:
+				case PrireNor.PM.BPMN.ElementType.UserTask:
 					tmpDescriptor.Type = GraphicalElementType.FLOW_OBJECT;
 					tmpDescriptor.FlowObjectDescription = new FlowObjectDescriptor();
 					tmpDescriptor.FlowObjectDescription.Type = FlowObjectType.ACTIVITY;
@@ -351,7 +351,7 @@ namespace PrireNor.PM.Visio
 					tmpDescriptor.FlowObjectDescription.ActivityDescription.Type = ActivityType.TASK;
 					tmpDescriptor.FlowObjectDescription.ActivityDescription.TaskType = TaskType.USER;
 					break;
-				case PrireNor.PM.BPMN.ElementType.SEND_TASK:
+				case PrireNor.PM.BPMN.ElementType.SendTask:
 					tmpDescriptor.Type = GraphicalElementType.FLOW_OBJECT;
 					tmpDescriptor.FlowObjectDescription = new FlowObjectDescriptor();
 					tmpDescriptor.FlowObjectDescription.Type = FlowObjectType.ACTIVITY;
@@ -359,7 +359,7 @@ namespace PrireNor.PM.Visio
 					tmpDescriptor.FlowObjectDescription.ActivityDescription.Type = ActivityType.TASK;
 					tmpDescriptor.FlowObjectDescription.ActivityDescription.TaskType = TaskType.SEND;
 					break;
-				case PrireNor.PM.BPMN.ElementType.RECEIVE_TASK:
+				case PrireNor.PM.BPMN.ElementType.ReceiveTask:
 					tmpDescriptor.Type = GraphicalElementType.FLOW_OBJECT;
 					tmpDescriptor.FlowObjectDescription = new FlowObjectDescriptor();
 					tmpDescriptor.FlowObjectDescription.Type = FlowObjectType.ACTIVITY;
@@ -367,7 +367,7 @@ namespace PrireNor.PM.Visio
 					tmpDescriptor.FlowObjectDescription.ActivityDescription.Type = ActivityType.TASK;
 					tmpDescriptor.FlowObjectDescription.ActivityDescription.TaskType = TaskType.RECEIVE;
 					break;
-				case PrireNor.PM.BPMN.ElementType.SCRIPT_TASK:
+				case PrireNor.PM.BPMN.ElementType.ScriptTask:
 					tmpDescriptor.Type = GraphicalElementType.FLOW_OBJECT;
 					tmpDescriptor.FlowObjectDescription = new FlowObjectDescriptor();
 					tmpDescriptor.FlowObjectDescription.Type = FlowObjectType.ACTIVITY;
@@ -375,7 +375,7 @@ namespace PrireNor.PM.Visio
 					tmpDescriptor.FlowObjectDescription.ActivityDescription.Type = ActivityType.TASK;
 					tmpDescriptor.FlowObjectDescription.ActivityDescription.TaskType = TaskType.SCRIPT;
 					break;
-				case PrireNor.PM.BPMN.ElementType.SERVICE_TASK:
+				case PrireNor.PM.BPMN.ElementType.ServiceTask:
 					tmpDescriptor.Type = GraphicalElementType.FLOW_OBJECT;
 					tmpDescriptor.FlowObjectDescription = new FlowObjectDescriptor();
 					tmpDescriptor.FlowObjectDescription.Type = FlowObjectType.ACTIVITY;
@@ -383,7 +383,7 @@ namespace PrireNor.PM.Visio
 					tmpDescriptor.FlowObjectDescription.ActivityDescription.Type = ActivityType.TASK;
 					tmpDescriptor.FlowObjectDescription.ActivityDescription.TaskType = TaskType.SERVICE;
 					break;
-				case PrireNor.PM.BPMN.ElementType.BUSINESS_RULE_TASK:
+				case PrireNor.PM.BPMN.ElementType.BusinessRuleTask:
 					tmpDescriptor.Type = GraphicalElementType.FLOW_OBJECT;
 					tmpDescriptor.FlowObjectDescription = new FlowObjectDescriptor();
 					tmpDescriptor.FlowObjectDescription.Type = FlowObjectType.ACTIVITY;
@@ -391,7 +391,7 @@ namespace PrireNor.PM.Visio
 					tmpDescriptor.FlowObjectDescription.ActivityDescription.Type = ActivityType.TASK;
 					tmpDescriptor.FlowObjectDescription.ActivityDescription.TaskType = TaskType.BUSSINES_RULE;
 					break;
-				case PrireNor.PM.BPMN.ElementType.MANUAL_TASK:
+				case PrireNor.PM.BPMN.ElementType.ManualTask:
 					tmpDescriptor.Type = GraphicalElementType.FLOW_OBJECT;
 					tmpDescriptor.FlowObjectDescription = new FlowObjectDescriptor();
 					tmpDescriptor.FlowObjectDescription.Type = FlowObjectType.ACTIVITY;
@@ -399,7 +399,7 @@ namespace PrireNor.PM.Visio
 					tmpDescriptor.FlowObjectDescription.ActivityDescription.Type = ActivityType.TASK;
 					tmpDescriptor.FlowObjectDescription.ActivityDescription.TaskType = TaskType.MANUAL;
 					break;
-				case PrireNor.PM.BPMN.ElementType.SUB_PROCESS_EXPANDED:
+				case PrireNor.PM.BPMN.ElementType.EmbeddedSubProcess:
 					tmpDescriptor.Type = GraphicalElementType.FLOW_OBJECT;
 					tmpDescriptor.FlowObjectDescription = new FlowObjectDescriptor();
 					tmpDescriptor.FlowObjectDescription.Type = FlowObjectType.ACTIVITY;
@@ -407,7 +407,7 @@ namespace PrireNor.PM.Visio
 					tmpDescriptor.FlowObjectDescription.ActivityDescription.Type = ActivityType.SUB_PROCESS;
 					tmpDescriptor.FlowObjectDescription.ActivityDescription.SubProcessType = SubProcessType.EXPANDED;
 					break;
-				case PrireNor.PM.BPMN.ElementType.SUB_PROCESS_COLLAPSED:
+				case PrireNor.PM.BPMN.ElementType.ReusableSubProcess:
 					tmpDescriptor.Type = GraphicalElementType.FLOW_OBJECT;
 					tmpDescriptor.FlowObjectDescription = new FlowObjectDescriptor();
 					tmpDescriptor.FlowObjectDescription.Type = FlowObjectType.ACTIVITY;
@@ -415,7 +415,7 @@ namespace PrireNor.PM.Visio
 					tmpDescriptor.FlowObjectDescription.ActivityDescription.Type = ActivityType.SUB_PROCESS;
 					tmpDescriptor.FlowObjectDescription.ActivityDescription.SubProcessType = SubProcessType.COLLAPSED;
 					break;
-				case PrireNor.PM.BPMN.ElementType.SUB_PROCESS_EVENT:
+				case PrireNor.PM.BPMN.ElementType.EventSubProcess:
 					tmpDescriptor.Type = GraphicalElementType.FLOW_OBJECT;
 					tmpDescriptor.FlowObjectDescription = new FlowObjectDescriptor();
 					tmpDescriptor.FlowObjectDescription.Type = FlowObjectType.ACTIVITY;
@@ -423,7 +423,7 @@ namespace PrireNor.PM.Visio
 					tmpDescriptor.FlowObjectDescription.ActivityDescription.Type = ActivityType.SUB_PROCESS;
 					tmpDescriptor.FlowObjectDescription.ActivityDescription.SubProcessType = SubProcessType.EVENT_SUB_PROCESS;
 					break;
-				case PrireNor.PM.BPMN.ElementType.EXCLUSIVE_GATEWAY:
+				case PrireNor.PM.BPMN.ElementType.DataBasedGateway:
 					tmpDescriptor.Type = GraphicalElementType.FLOW_OBJECT;
 					tmpDescriptor.FlowObjectDescription = new FlowObjectDescriptor();
 					tmpDescriptor.FlowObjectDescription.Type = FlowObjectType.EVENT_ROUTE;
@@ -431,236 +431,235 @@ namespace PrireNor.PM.Visio
 					tmpDescriptor.FlowObjectDescription.GatewayDescription.Type = GatewayType.EXCLUSIVE;
 					tmpDescriptor.FlowObjectDescription.GatewayDescription.ExclusiveType = ExclusiveType.DATA;
 					break;
-				case PrireNor.PM.BPMN.ElementType.INCLUSIVE_GATEWAY:
+				case PrireNor.PM.BPMN.ElementType.InclusiveGateway:
 					tmpDescriptor.Type = GraphicalElementType.FLOW_OBJECT;
 					tmpDescriptor.FlowObjectDescription = new FlowObjectDescriptor();
 					tmpDescriptor.FlowObjectDescription.Type = FlowObjectType.EVENT_ROUTE;
 					tmpDescriptor.FlowObjectDescription.GatewayDescription = new GatewayDescriptor();
-					tmpDescriptor.FlowObjectDescription.GatewayDescription.Type = GatewayType.EXCLUSIVE;
-					tmpDescriptor.FlowObjectDescription.GatewayDescription.ExclusiveType = ExclusiveType.EVENT;
+					tmpDescriptor.FlowObjectDescription.GatewayDescription.Type = GatewayType.INCLUSIVE;
 					break;
-				case PrireNor.PM.BPMN.ElementType.PARALLEL_GATEWAY:
+				case PrireNor.PM.BPMN.ElementType.ParallelGateway:
 					tmpDescriptor.Type = GraphicalElementType.FLOW_OBJECT;
 					tmpDescriptor.FlowObjectDescription = new FlowObjectDescriptor();
 					tmpDescriptor.FlowObjectDescription.Type = FlowObjectType.EVENT_ROUTE;
 					tmpDescriptor.FlowObjectDescription.GatewayDescription = new GatewayDescriptor();
 					tmpDescriptor.FlowObjectDescription.GatewayDescription.Type = GatewayType.PARALLEL;
 					break;
-				case PrireNor.PM.BPMN.ElementType.COMPLEX_GATEWAY:
+				case PrireNor.PM.BPMN.ElementType.ComplexGateway:
 					tmpDescriptor.Type = GraphicalElementType.FLOW_OBJECT;
 					tmpDescriptor.FlowObjectDescription = new FlowObjectDescriptor();
 					tmpDescriptor.FlowObjectDescription.Type = FlowObjectType.EVENT_ROUTE;
 					tmpDescriptor.FlowObjectDescription.GatewayDescription = new GatewayDescriptor();
 					tmpDescriptor.FlowObjectDescription.GatewayDescription.Type = GatewayType.COMPLEX;
 					break;
-				case PrireNor.PM.BPMN.ElementType.EVENT_BASED_GATEWAY:
+				case PrireNor.PM.BPMN.ElementType.EventBasedGateway:
 					tmpDescriptor.Type = GraphicalElementType.FLOW_OBJECT;
 					tmpDescriptor.FlowObjectDescription = new FlowObjectDescriptor();
 					tmpDescriptor.FlowObjectDescription.Type = FlowObjectType.EVENT_ROUTE;
 					tmpDescriptor.FlowObjectDescription.GatewayDescription = new GatewayDescriptor();
 					tmpDescriptor.FlowObjectDescription.GatewayDescription.Type = GatewayType.EVENT;
 					break;
-				case PrireNor.PM.BPMN.ElementType.NONE_EVENT:
+				case PrireNor.PM.BPMN.ElementType.NoneStart:
 					tmpDescriptor.Type = GraphicalElementType.FLOW_OBJECT;
 					tmpDescriptor.FlowObjectDescription = new FlowObjectDescriptor();
 					tmpDescriptor.FlowObjectDescription.Type = FlowObjectType.EVENT;
 					tmpDescriptor.FlowObjectDescription.EventDescription = new EventDescriptor();
 					tmpDescriptor.FlowObjectDescription.EventDescription.Type = EventType.START;
-					tmpDescriptor.FlowObjectDescription.EventDescription.EventDetailType = EventDetailType.NONE;
+					tmpDescriptor.FlowObjectDescription.EventDescription.EventDetailType = EventDetailType.None;
 					break;
-				case PrireNor.PM.BPMN.ElementType.MESSAGE_EVENT:
+				case PrireNor.PM.BPMN.ElementType.MessageStart:
 					tmpDescriptor.Type = GraphicalElementType.FLOW_OBJECT;
 					tmpDescriptor.FlowObjectDescription = new FlowObjectDescriptor();
 					tmpDescriptor.FlowObjectDescription.Type = FlowObjectType.EVENT;
 					tmpDescriptor.FlowObjectDescription.EventDescription = new EventDescriptor();
 					tmpDescriptor.FlowObjectDescription.EventDescription.Type = EventType.START;
-					tmpDescriptor.FlowObjectDescription.EventDescription.EventDetailType = EventDetailType.MESSAGE;
+					tmpDescriptor.FlowObjectDescription.EventDescription.EventDetailType = EventDetailType.Message;
 					break;
-				case PrireNor.PM.BPMN.ElementType.TIMER_EVENT:
+				case PrireNor.PM.BPMN.ElementType.TimerStart:
 					tmpDescriptor.Type = GraphicalElementType.FLOW_OBJECT;
 					tmpDescriptor.FlowObjectDescription = new FlowObjectDescriptor();
 					tmpDescriptor.FlowObjectDescription.Type = FlowObjectType.EVENT;
 					tmpDescriptor.FlowObjectDescription.EventDescription = new EventDescriptor();
 					tmpDescriptor.FlowObjectDescription.EventDescription.Type = EventType.START;
-					tmpDescriptor.FlowObjectDescription.EventDescription.EventDetailType = EventDetailType.TIME;
+					tmpDescriptor.FlowObjectDescription.EventDescription.EventDetailType = EventDetailType.Timer;
 					break;
-				case PrireNor.PM.BPMN.ElementType.ESCALATION_EVENT:
+				case PrireNor.PM.BPMN.ElementType.EscalationStart:
 					tmpDescriptor.Type = GraphicalElementType.FLOW_OBJECT;
 					tmpDescriptor.FlowObjectDescription = new FlowObjectDescriptor();
 					tmpDescriptor.FlowObjectDescription.Type = FlowObjectType.EVENT;
 					tmpDescriptor.FlowObjectDescription.EventDescription = new EventDescriptor();
 					tmpDescriptor.FlowObjectDescription.EventDescription.Type = EventType.START;
-					tmpDescriptor.FlowObjectDescription.EventDescription.EventDetailType = EventDetailType.ESCALATION;
+					tmpDescriptor.FlowObjectDescription.EventDescription.EventDetailType = EventDetailType.Escalation;
 					break;
-				case PrireNor.PM.BPMN.ElementType.CONDITIONAL_EVENT:
+				case PrireNor.PM.BPMN.ElementType.ConditionalStart:
 					tmpDescriptor.Type = GraphicalElementType.FLOW_OBJECT;
 					tmpDescriptor.FlowObjectDescription = new FlowObjectDescriptor();
 					tmpDescriptor.FlowObjectDescription.Type = FlowObjectType.EVENT;
 					tmpDescriptor.FlowObjectDescription.EventDescription = new EventDescriptor();
 					tmpDescriptor.FlowObjectDescription.EventDescription.Type = EventType.START;
-					tmpDescriptor.FlowObjectDescription.EventDescription.EventDetailType = EventDetailType.CONDITIONAL;
+					tmpDescriptor.FlowObjectDescription.EventDescription.EventDetailType = EventDetailType.Conditional;
 					break;
-				case PrireNor.PM.BPMN.ElementType.SIGNAL_EVENT:
+				case PrireNor.PM.BPMN.ElementType.SignalStart:
 					tmpDescriptor.Type = GraphicalElementType.FLOW_OBJECT;
 					tmpDescriptor.FlowObjectDescription = new FlowObjectDescriptor();
 					tmpDescriptor.FlowObjectDescription.Type = FlowObjectType.EVENT;
 					tmpDescriptor.FlowObjectDescription.EventDescription = new EventDescriptor();
 					tmpDescriptor.FlowObjectDescription.EventDescription.Type = EventType.START;
-					tmpDescriptor.FlowObjectDescription.EventDescription.EventDetailType = EventDetailType.SIGNAL;
+					tmpDescriptor.FlowObjectDescription.EventDescription.EventDetailType = EventDetailType.Signal;
 					break;
-				case PrireNor.PM.BPMN.ElementType.NONE_INT_EVENT:
+				case PrireNor.PM.BPMN.ElementType.NoneIntermediate:
 					tmpDescriptor.Type = GraphicalElementType.FLOW_OBJECT;
 					tmpDescriptor.FlowObjectDescription = new FlowObjectDescriptor();
 					tmpDescriptor.FlowObjectDescription.Type = FlowObjectType.EVENT;
 					tmpDescriptor.FlowObjectDescription.EventDescription = new EventDescriptor();
 					tmpDescriptor.FlowObjectDescription.EventDescription.Type = EventType.INTERMEDIATE;
-					tmpDescriptor.FlowObjectDescription.EventDescription.EventDetailType = EventDetailType.NONE;
+					tmpDescriptor.FlowObjectDescription.EventDescription.EventDetailType = EventDetailType.None;
 					break;
-				case PrireNor.PM.BPMN.ElementType.MESSAGE_INT_EVENT:
+				case PrireNor.PM.BPMN.ElementType.MessageIntermediate:
 					tmpDescriptor.Type = GraphicalElementType.FLOW_OBJECT;
 					tmpDescriptor.FlowObjectDescription = new FlowObjectDescriptor();
 					tmpDescriptor.FlowObjectDescription.Type = FlowObjectType.EVENT;
 					tmpDescriptor.FlowObjectDescription.EventDescription = new EventDescriptor();
 					tmpDescriptor.FlowObjectDescription.EventDescription.Type = EventType.INTERMEDIATE;
-					tmpDescriptor.FlowObjectDescription.EventDescription.EventDetailType = EventDetailType.MESSAGE;
+					tmpDescriptor.FlowObjectDescription.EventDescription.EventDetailType = EventDetailType.Message;
 					break;
-				case PrireNor.PM.BPMN.ElementType.ERROR_EVENT:
+				case PrireNor.PM.BPMN.ElementType.ErrorIntermediate:
 					tmpDescriptor.Type = GraphicalElementType.FLOW_OBJECT;
 					tmpDescriptor.FlowObjectDescription = new FlowObjectDescriptor();
 					tmpDescriptor.FlowObjectDescription.Type = FlowObjectType.EVENT;
 					tmpDescriptor.FlowObjectDescription.EventDescription = new EventDescriptor();
 					tmpDescriptor.FlowObjectDescription.EventDescription.Type = EventType.INTERMEDIATE;
-					tmpDescriptor.FlowObjectDescription.EventDescription.EventDetailType = EventDetailType.ERROR;
+					tmpDescriptor.FlowObjectDescription.EventDescription.EventDetailType = EventDetailType.Error;
 					break;
-				case PrireNor.PM.BPMN.ElementType.CANCEL_EVENT:
+				case PrireNor.PM.BPMN.ElementType.CancelIntermediate:
 					tmpDescriptor.Type = GraphicalElementType.FLOW_OBJECT;
 					tmpDescriptor.FlowObjectDescription = new FlowObjectDescriptor();
 					tmpDescriptor.FlowObjectDescription.Type = FlowObjectType.EVENT;
 					tmpDescriptor.FlowObjectDescription.EventDescription = new EventDescriptor();
 					tmpDescriptor.FlowObjectDescription.EventDescription.Type = EventType.INTERMEDIATE;
-					tmpDescriptor.FlowObjectDescription.EventDescription.EventDetailType = EventDetailType.CANCEL;
+					tmpDescriptor.FlowObjectDescription.EventDescription.EventDetailType = EventDetailType.Cancel;
 					break;
-				case PrireNor.PM.BPMN.ElementType.COMPENSATION_EVENT:
+				case PrireNor.PM.BPMN.ElementType.CompensateIntermediate:
 					tmpDescriptor.Type = GraphicalElementType.FLOW_OBJECT;
 					tmpDescriptor.FlowObjectDescription = new FlowObjectDescriptor();
 					tmpDescriptor.FlowObjectDescription.Type = FlowObjectType.EVENT;
 					tmpDescriptor.FlowObjectDescription.EventDescription = new EventDescriptor();
 					tmpDescriptor.FlowObjectDescription.EventDescription.Type = EventType.INTERMEDIATE;
-					tmpDescriptor.FlowObjectDescription.EventDescription.EventDetailType = EventDetailType.COMPENSATION;
+					tmpDescriptor.FlowObjectDescription.EventDescription.EventDetailType = EventDetailType.Compensate;
 					break;
-				case PrireNor.PM.BPMN.ElementType.CONDITIONAL_INT_EVENT:
+				case PrireNor.PM.BPMN.ElementType.ConditionalIntermediate:
 					tmpDescriptor.Type = GraphicalElementType.FLOW_OBJECT;
 					tmpDescriptor.FlowObjectDescription = new FlowObjectDescriptor();
 					tmpDescriptor.FlowObjectDescription.Type = FlowObjectType.EVENT;
 					tmpDescriptor.FlowObjectDescription.EventDescription = new EventDescriptor();
 					tmpDescriptor.FlowObjectDescription.EventDescription.Type = EventType.INTERMEDIATE;
-					tmpDescriptor.FlowObjectDescription.EventDescription.EventDetailType = EventDetailType.CONDITIONAL;
+					tmpDescriptor.FlowObjectDescription.EventDescription.EventDetailType = EventDetailType.Conditional;
 					break;
-				case PrireNor.PM.BPMN.ElementType.LINK_EVENT:
+				case PrireNor.PM.BPMN.ElementType.LinkIntermediate:
 					tmpDescriptor.Type = GraphicalElementType.FLOW_OBJECT;
 					tmpDescriptor.FlowObjectDescription = new FlowObjectDescriptor();
 					tmpDescriptor.FlowObjectDescription.Type = FlowObjectType.EVENT;
 					tmpDescriptor.FlowObjectDescription.EventDescription = new EventDescriptor();
 					tmpDescriptor.FlowObjectDescription.EventDescription.Type = EventType.INTERMEDIATE;
-					tmpDescriptor.FlowObjectDescription.EventDescription.EventDetailType = EventDetailType.LINK;
+					tmpDescriptor.FlowObjectDescription.EventDescription.EventDetailType = EventDetailType.Link;
 					break;
-				case PrireNor.PM.BPMN.ElementType.SIGNAL_INT_EVENT:
+				case PrireNor.PM.BPMN.ElementType.SignalIntermediate:
 					tmpDescriptor.Type = GraphicalElementType.FLOW_OBJECT;
 					tmpDescriptor.FlowObjectDescription = new FlowObjectDescriptor();
 					tmpDescriptor.FlowObjectDescription.Type = FlowObjectType.EVENT;
 					tmpDescriptor.FlowObjectDescription.EventDescription = new EventDescriptor();
 					tmpDescriptor.FlowObjectDescription.EventDescription.Type = EventType.INTERMEDIATE;
-					tmpDescriptor.FlowObjectDescription.EventDescription.EventDetailType = EventDetailType.SIGNAL;
+					tmpDescriptor.FlowObjectDescription.EventDescription.EventDetailType = EventDetailType.Signal;
 					break;
-				case PrireNor.PM.BPMN.ElementType.NONE_END_EVENT:
+				case PrireNor.PM.BPMN.ElementType.NoneEnd:
 					tmpDescriptor.Type = GraphicalElementType.FLOW_OBJECT;
 					tmpDescriptor.FlowObjectDescription = new FlowObjectDescriptor();
 					tmpDescriptor.FlowObjectDescription.Type = FlowObjectType.EVENT;
 					tmpDescriptor.FlowObjectDescription.EventDescription = new EventDescriptor();
 					tmpDescriptor.FlowObjectDescription.EventDescription.Type = EventType.END;
-					tmpDescriptor.FlowObjectDescription.EventDescription.EventDetailType = EventDetailType.NONE;
+					tmpDescriptor.FlowObjectDescription.EventDescription.EventDetailType = EventDetailType.None;
 					break;
-				case PrireNor.PM.BPMN.ElementType.MESSAGE_END_EVENT:
+				case PrireNor.PM.BPMN.ElementType.MessageEnd:
 					tmpDescriptor.Type = GraphicalElementType.FLOW_OBJECT;
 					tmpDescriptor.FlowObjectDescription = new FlowObjectDescriptor();
 					tmpDescriptor.FlowObjectDescription.Type = FlowObjectType.EVENT;
 					tmpDescriptor.FlowObjectDescription.EventDescription = new EventDescriptor();
 					tmpDescriptor.FlowObjectDescription.EventDescription.Type = EventType.END;
-					tmpDescriptor.FlowObjectDescription.EventDescription.EventDetailType = EventDetailType.MESSAGE;
+					tmpDescriptor.FlowObjectDescription.EventDescription.EventDetailType = EventDetailType.Message;
 					break;
-				case PrireNor.PM.BPMN.ElementType.TIMER_END_EVENT:
+				case PrireNor.PM.BPMN.ElementType.TimerEnd:
 					tmpDescriptor.Type = GraphicalElementType.FLOW_OBJECT;
 					tmpDescriptor.FlowObjectDescription = new FlowObjectDescriptor();
 					tmpDescriptor.FlowObjectDescription.Type = FlowObjectType.EVENT;
 					tmpDescriptor.FlowObjectDescription.EventDescription = new EventDescriptor();
 					tmpDescriptor.FlowObjectDescription.EventDescription.Type = EventType.END;
-					tmpDescriptor.FlowObjectDescription.EventDescription.EventDetailType = EventDetailType.TIME;
+					tmpDescriptor.FlowObjectDescription.EventDescription.EventDetailType = EventDetailType.Timer;
 					break;
-				case PrireNor.PM.BPMN.ElementType.COMPENSATION_END_EVENT:
+				case PrireNor.PM.BPMN.ElementType.CompensateEnd:
 					tmpDescriptor.Type = GraphicalElementType.FLOW_OBJECT;
 					tmpDescriptor.FlowObjectDescription = new FlowObjectDescriptor();
 					tmpDescriptor.FlowObjectDescription.Type = FlowObjectType.EVENT;
 					tmpDescriptor.FlowObjectDescription.EventDescription = new EventDescriptor();
 					tmpDescriptor.FlowObjectDescription.EventDescription.Type = EventType.END;
-					tmpDescriptor.FlowObjectDescription.EventDescription.EventDetailType = EventDetailType.COMPENSATION;
+					tmpDescriptor.FlowObjectDescription.EventDescription.EventDetailType = EventDetailType.Compensate;
 					break;
-				case PrireNor.PM.BPMN.ElementType.ESCALATION_END_EVENT:
+				case PrireNor.PM.BPMN.ElementType.EscalationEnd:
 					tmpDescriptor.Type = GraphicalElementType.FLOW_OBJECT;
 					tmpDescriptor.FlowObjectDescription = new FlowObjectDescriptor();
 					tmpDescriptor.FlowObjectDescription.Type = FlowObjectType.EVENT;
 					tmpDescriptor.FlowObjectDescription.EventDescription = new EventDescriptor();
 					tmpDescriptor.FlowObjectDescription.EventDescription.Type = EventType.END;
-					tmpDescriptor.FlowObjectDescription.EventDescription.EventDetailType = EventDetailType.ESCALATION;
+					tmpDescriptor.FlowObjectDescription.EventDescription.EventDetailType = EventDetailType.Escalation;
 					break;
-				case PrireNor.PM.BPMN.ElementType.TERMINATE_END_EVENT:
+				case PrireNor.PM.BPMN.ElementType.TerminateEnd:
 					tmpDescriptor.Type = GraphicalElementType.FLOW_OBJECT;
 					tmpDescriptor.FlowObjectDescription = new FlowObjectDescriptor();
 					tmpDescriptor.FlowObjectDescription.Type = FlowObjectType.EVENT;
 					tmpDescriptor.FlowObjectDescription.EventDescription = new EventDescriptor();
 					tmpDescriptor.FlowObjectDescription.EventDescription.Type = EventType.END;
-					tmpDescriptor.FlowObjectDescription.EventDescription.EventDetailType = EventDetailType.TERMINATE;
+					tmpDescriptor.FlowObjectDescription.EventDescription.EventDetailType = EventDetailType.Terminate;
 					break;
-				case PrireNor.PM.BPMN.ElementType.CONDITIONAL_END_EVENT:
+				case PrireNor.PM.BPMN.ElementType.ConditionalEnd:
 					tmpDescriptor.Type = GraphicalElementType.FLOW_OBJECT;
 					tmpDescriptor.FlowObjectDescription = new FlowObjectDescriptor();
 					tmpDescriptor.FlowObjectDescription.Type = FlowObjectType.EVENT;
 					tmpDescriptor.FlowObjectDescription.EventDescription = new EventDescriptor();
 					tmpDescriptor.FlowObjectDescription.EventDescription.Type = EventType.END;
-					tmpDescriptor.FlowObjectDescription.EventDescription.EventDetailType = EventDetailType.CONDITIONAL;
+					tmpDescriptor.FlowObjectDescription.EventDescription.EventDetailType = EventDetailType.Conditional;
 					break;
-				case PrireNor.PM.BPMN.ElementType.ERROR_END_EVENT:
+				case PrireNor.PM.BPMN.ElementType.ErrorEnd:
 					tmpDescriptor.Type = GraphicalElementType.FLOW_OBJECT;
 					tmpDescriptor.FlowObjectDescription = new FlowObjectDescriptor();
 					tmpDescriptor.FlowObjectDescription.Type = FlowObjectType.EVENT;
 					tmpDescriptor.FlowObjectDescription.EventDescription = new EventDescriptor();
 					tmpDescriptor.FlowObjectDescription.EventDescription.Type = EventType.END;
-					tmpDescriptor.FlowObjectDescription.EventDescription.EventDetailType = EventDetailType.ERROR;
+					tmpDescriptor.FlowObjectDescription.EventDescription.EventDetailType = EventDetailType.Error;
 					break;
-				case PrireNor.PM.BPMN.ElementType.CANCEL_END_EVENT:
+				case PrireNor.PM.BPMN.ElementType.CancelEnd:
 					tmpDescriptor.Type = GraphicalElementType.FLOW_OBJECT;
 					tmpDescriptor.FlowObjectDescription = new FlowObjectDescriptor();
 					tmpDescriptor.FlowObjectDescription.Type = FlowObjectType.EVENT;
 					tmpDescriptor.FlowObjectDescription.EventDescription = new EventDescriptor();
 					tmpDescriptor.FlowObjectDescription.EventDescription.Type = EventType.END;
-					tmpDescriptor.FlowObjectDescription.EventDescription.EventDetailType = EventDetailType.CANCEL;
+					tmpDescriptor.FlowObjectDescription.EventDescription.EventDetailType = EventDetailType.Cancel;
 					break;
-				case PrireNor.PM.BPMN.ElementType.SIGNAL_END_EVENT:
+				case PrireNor.PM.BPMN.ElementType.SignalEnd:
 					tmpDescriptor.Type = GraphicalElementType.FLOW_OBJECT;
 					tmpDescriptor.FlowObjectDescription = new FlowObjectDescriptor();
 					tmpDescriptor.FlowObjectDescription.Type = FlowObjectType.EVENT;
 					tmpDescriptor.FlowObjectDescription.EventDescription = new EventDescriptor();
 					tmpDescriptor.FlowObjectDescription.EventDescription.Type = EventType.END;
-					tmpDescriptor.FlowObjectDescription.EventDescription.EventDetailType = EventDetailType.SIGNAL;
+					tmpDescriptor.FlowObjectDescription.EventDescription.EventDetailType = EventDetailType.Signal;
 					break;
-				case PrireNor.PM.BPMN.ElementType.SEQUENCE_FLOW:
+				case PrireNor.PM.BPMN.ElementType.SequenceFlow:
 					tmpDescriptor.Type = GraphicalElementType.CONNECTING_OBJECT;
 					tmpDescriptor.ConnectingObjectDescription = ConnectingObjectType.SEQUENCE_FLOW;
 					break;
-				case PrireNor.PM.BPMN.ElementType.MESSAGE_FLOW:
+				case PrireNor.PM.BPMN.ElementType.MessageFlow:
 					tmpDescriptor.Type = GraphicalElementType.CONNECTING_OBJECT;
 					tmpDescriptor.ConnectingObjectDescription = ConnectingObjectType.MESSAGE_FLOW;
 					break;
-				case PrireNor.PM.BPMN.ElementType.ASSOCIATION:
+				case PrireNor.PM.BPMN.ElementType.Association:
 					tmpDescriptor.Type = GraphicalElementType.CONNECTING_OBJECT;
 					tmpDescriptor.ConnectingObjectDescription = ConnectingObjectType.ASSOCIATION;
 					break;
