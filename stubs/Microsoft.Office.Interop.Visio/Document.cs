@@ -1,6 +1,6 @@
 // Stand-in for Microsoft Visio's COM object model: documents, their pages and masters, and the stand-in's own drawing file.
 // A drawing or stencil file is plain XML (see README): <drawing> holds <master name nameU> and <page name> elements;
-// a page holds its page-sheet <cell>s and <shape id guid master text> elements with <cell name value> (in inches)
+// a page holds its page-sheet <cell>s and <shape id guid master text> elements with <cell name value> (in millimetres)
 // and <connect from="begin|end" to="shape id">. A stencil file holds masters only.
 using System;
 using System.Collections;
@@ -15,6 +15,8 @@ namespace Microsoft.Office.Interop.Visio
     /// </summary>
     public class Document
     {
+        const double MillimetersPerInch = 25.4;
+
         Documents documents;
 
         internal Document(Documents documents)
@@ -131,7 +133,7 @@ namespace Microsoft.Office.Interop.Visio
         {
             foreach (Cell cell in shape.CellList)
             {
-                yield return new XElement("cell", new XAttribute("name", cell.Name), new XAttribute("value", cell.Inches.ToString("R", CultureInfo.InvariantCulture)));
+                yield return new XElement("cell", new XAttribute("name", cell.Name), new XAttribute("value", Math.Round(cell.Inches * MillimetersPerInch, 6).ToString(CultureInfo.InvariantCulture)));
             }
         }
 
@@ -139,7 +141,7 @@ namespace Microsoft.Office.Interop.Visio
         {
             foreach (XElement cell in element.Elements("cell"))
             {
-                shape.get_Cells((string)cell.Attribute("name")).Inches = double.Parse((string)cell.Attribute("value"), CultureInfo.InvariantCulture);
+                shape.get_Cells((string)cell.Attribute("name")).Inches = double.Parse((string)cell.Attribute("value"), CultureInfo.InvariantCulture) / MillimetersPerInch;
             }
         }
     }

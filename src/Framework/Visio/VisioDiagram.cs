@@ -538,7 +538,7 @@ namespace PrireNor.PM.Visio
 						if (master != null)
 						{
 							VisioShape visioShape = new VisioShape(this.Document, this, master, e.Name,
-							                                       new Point((int) e.GraphicalProperties.Location.X,
+							                                       new Point((int) e.GraphicalProperties.Location.X + (int) (e.GraphicalProperties.Size.Width/2f),
 							                                                 this.Size.Height - (int) e.GraphicalProperties.Location.Y -
 							                                                 (int) (e.GraphicalProperties.Size.Height/2f)),
 							                                       new Size((int) e.GraphicalProperties.Size.Width,
@@ -663,7 +663,7 @@ namespace PrireNor.PM.Visio
 					if (master != null)
 					{
 						VisioShape visioShape = new VisioShape(this.Document, this, master, e.Name,
-						                                       new Point((int) e.GraphicalProperties.Location.X,
+						                                       new Point((int) e.GraphicalProperties.Location.X + (int) (e.GraphicalProperties.Size.Width/2f),
 						                                                 this.Size.Height - (int) e.GraphicalProperties.Location.Y - (int) (e.GraphicalProperties.Size.Height/2f)),
 						                                       new Size((int) e.GraphicalProperties.Size.Width,
 						                                                (int) e.GraphicalProperties.Size.Height));
