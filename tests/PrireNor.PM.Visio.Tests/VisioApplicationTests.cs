@@ -15,5 +15,20 @@ namespace PrireNor.PM.Visio.Tests
             Assert.Equal(VisioExceptionType.VisioNotInstalled, exception.ExceptionType);
             Assert.Equal(Messages.VisioNotInstalled, exception.Message);
         }
+
+        [Fact]
+        public void StartShutDownAndDispose()
+        {
+            VisioApplication visio = StandIn.Start("ITP Process Modeler");
+
+            Assert.NotNull(visio.VisioApp);
+            Assert.Equal("12", visio.VisioVersion);
+            Assert.Equal("/bin", visio.VisioFolder);
+            Assert.Equal(5, visio.StencilManager.VisioStencils.Count);
+
+            visio.ShutDown(false);
+            visio.Dispose();
+            Assert.Null(visio.VisioApp);
+        }
     }
 }
