@@ -15,8 +15,6 @@ namespace Microsoft.Office.Interop.Visio
     /// </summary>
     public class Document
     {
-        const double MillimetersPerInch = 25.4;
-
         Documents documents;
 
         internal Document(Documents documents)
@@ -133,7 +131,7 @@ namespace Microsoft.Office.Interop.Visio
         {
             foreach (Cell cell in shape.CellList)
             {
-                yield return new XElement("cell", new XAttribute("name", cell.Name), new XAttribute("value", Math.Round(cell.Inches * MillimetersPerInch, 6).ToString(CultureInfo.InvariantCulture)));
+                yield return new XElement("cell", new XAttribute("name", cell.Name), new XAttribute("value", Math.Round(cell.Inches * Cell.PerInch(VisUnitCodes.visMillimeters), 6).ToString(CultureInfo.InvariantCulture)));
             }
         }
 
@@ -141,7 +139,7 @@ namespace Microsoft.Office.Interop.Visio
         {
             foreach (XElement cell in element.Elements("cell"))
             {
-                shape.get_Cells((string)cell.Attribute("name")).Inches = double.Parse((string)cell.Attribute("value"), CultureInfo.InvariantCulture) / MillimetersPerInch;
+                shape.get_Cells((string)cell.Attribute("name")).Inches = double.Parse((string)cell.Attribute("value"), CultureInfo.InvariantCulture) / Cell.PerInch(VisUnitCodes.visMillimeters);
             }
         }
     }

@@ -269,7 +269,7 @@ namespace Microsoft.Office.Interop.Visio
             shape.Glue(name, cellObject.shape);
         }
 
-        static double PerInch(object unitsNameOrCode)
+        internal static double PerInch(object unitsNameOrCode)
         {
             switch ((VisUnitCodes)Convert.ToInt16(unitsNameOrCode))
             {
