@@ -6,6 +6,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Globalization;
+using System.IO;
 using System.Xml.Linq;
 
 namespace Microsoft.Office.Interop.Visio
@@ -88,7 +89,11 @@ namespace Microsoft.Office.Interop.Visio
         /// </summary>
         internal static Document Read(Documents documents, string fileName)
         {
-            XElement drawing = XElement.Load(fileName);
+            XElement drawing;
+            using (FileStream stream = File.OpenRead(fileName))
+            {
+                drawing = XElement.Load(stream);
+            }
             if (drawing.Name != "drawing")
             {
                 throw new FormatException(fileName + " is not a drawing");

@@ -2,7 +2,9 @@ using System.IO;
 using System.Linq;
 using System.Xml.Linq;
 using PrireNor.PM.ApplicationInfo;
+using Microsoft.Office.Interop.Visio;
 using PrireNor.PM.BPMN;
+using PrireNor.PM.BusinessEntities;
 using PrireNor.PM.Visio.StandIn;
 using Xunit;
 using static PrireNor.PM.Visio.Tests.StandIn;
@@ -67,17 +69,27 @@ namespace PrireNor.PM.Visio.Tests
             string metricStencil = string.Format(VisioStencilManager.VISIO_BASIC_FLOWCHART_STENCIL_PATH_METRICS_11, folder, 1033);
             string metricTemplate = string.Format(VisioStencilManager.VISIO_BASIC_FLOWCHART_TEMPLATE_PATH_METRICS_11, folder, 1033);
             string unitsStencil = string.Format(VisioStencilManager.VISIO_BASIC_FLOWCHART_STENCIL_PATH_UNITS_10, folder, 1033);
-            foreach (string file in new[] { metricStencil, metricTemplate, unitsStencil })
-            {
-                File.WriteAllText(file, "<drawing/>");
-            }
+            File.WriteAllText(unitsStencil, "<drawing/>");
+            File.WriteAllText(metricTemplate, "<drawing><page name='Page-1'/></drawing>");
+            File.WriteAllText(metricStencil, "<drawing><master name='Process'/><master name='Dynamic connector'/></drawing>");
             File.Delete(MappingFile);
+            PreferencesData.DefaultVisioStencil = "Visio Basic Flowchart";
 
             using (VisioApplication visio = new StandInVisioApplication(visioPath))
             {
                 visio.Start(null);
                 VisioStencil flowchart = visio.StencilManager.VisioStencils[4];
                 Assert.Equal(new[] { metricStencil, metricTemplate }, new[] { flowchart.StencilPath, flowchart.TemplatePath });
+
+                BusinessProcessDiagram diagram = new BusinessProcessDiagram { Name = "Order" };
+                diagram.Pools.Add(new Pool { MainPool = true, BoundaryVisible = false });
+                diagram.Pools[0].ProcessRef.GraphicalElements.Add(new NoneTask { Name = "Check" });
+                Project project = new Project();
+                project.Diagrams.Add(diagram);
+                string drawing = Path.Combine(folder, "order.vsd");
+                visio.ExportVisioFile(project, drawing);
+                Shape task = new Microsoft.Office.Interop.Visio.Application().Documents.OpenEx(drawing, 0).Pages[0].Shapes.Single();
+                Assert.Equal("Process Check", task.Master.Name + " " + task.Text);
 
                 visio.VisioVersion = "10";
                 VisioStencilManager manager = new VisioStencilManager(visio);
