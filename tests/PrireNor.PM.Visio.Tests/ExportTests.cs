@@ -61,11 +61,6 @@ namespace PrireNor.PM.Visio.Tests
             return file;
         }
 
-        static Document Open(string file)
-        {
-            return new Microsoft.Office.Interop.Visio.Application().Documents.OpenEx(file, (short)VisOpenSaveArgs.visOpenRO);
-        }
-
         static string Describe(Shape shape)
         {
             string ends = string.Concat(shape.Connects.Select(connect => (connect.FromPart == (short)VisFromParts.visBegin ? " " : ">") + connect.ToSheet.Text));

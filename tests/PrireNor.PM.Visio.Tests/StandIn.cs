@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using Microsoft.Office.Interop.Visio;
 using PrireNor.PM.ApplicationInfo;
 using PrireNor.PM.BPMN;
 using PrireNor.PM.Visio.StandIn;
@@ -57,6 +58,14 @@ namespace PrireNor.PM.Visio.Tests
             string file = Path.Combine(NewFolder(), "drawing.vsd");
             File.WriteAllText(file, "<drawing>" + pages + "</drawing>");
             return file;
+        }
+
+        /// <summary>
+        /// Opens a drawing on a Visio of its own
+        /// </summary>
+        public static Document Open(string file)
+        {
+            return new Microsoft.Office.Interop.Visio.Application().Documents.OpenEx(file, (short)VisOpenSaveArgs.visOpenRO);
         }
 
         /// <summary>
