@@ -119,7 +119,7 @@ namespace Microsoft.Office.Interop.Visio
 
         internal Page ActivePage
         {
-            get { return documents.Contains(activeDocument) && activeDocument.Pages.Count > 0 ? activeDocument.Pages[0] : null; }
+            get { return documents.Contains(activeDocument) && activeDocument.Pages.Count > 0 ? activeDocument.Pages[1] : null; }
         }
 
         internal void Remove(Document document)

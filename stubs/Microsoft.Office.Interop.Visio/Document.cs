@@ -150,7 +150,7 @@ namespace Microsoft.Office.Interop.Visio
     }
 
     /// <summary>
-    /// The pages of a document, indexed from 0
+    /// The pages of a document, indexed from 1 as Visio's
     /// </summary>
     public class Pages : IEnumerable<Page>
     {
@@ -163,11 +163,11 @@ namespace Microsoft.Office.Interop.Visio
         }
 
         /// <summary>
-        /// Gets the page at an index
+        /// Gets the page at an index: 1 is the first page; 0 throws
         /// </summary>
         public Page this[int index]
         {
-            get { return pages[index]; }
+            get { return pages[index - 1]; }
         }
 
         internal int Count

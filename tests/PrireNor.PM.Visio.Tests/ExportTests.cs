@@ -80,9 +80,17 @@ namespace PrireNor.PM.Visio.Tests
             Assert.Equal(new[] { "Order", "Ship", "Pack" }, drawing.Pages.Select(page => page.Name));
             Assert.Equal(new[] { "Pool Shop", "Lane Sales", "Start Event Received", "Task Check", "Expanded Sub-Process Ship", "Text Annotation By hand",
                 "Group Checks", "Sequence Flow  Received>Check", "Sequence Flow  Check>Ship", "Association  By hand>Check" },
-                drawing.Pages[0].Shapes.Select(Describe));
-            Assert.Equal(new[] { "Expanded Sub-Process Pack" }, drawing.Pages[1].Shapes.Select(Describe));
-            Assert.Equal(new[] { "Manual Task Wrap" }, drawing.Pages[2].Shapes.Select(Describe));
+                drawing.Pages[1].Shapes.Select(Describe));
+            Assert.Equal(new[] { "Expanded Sub-Process Pack" }, drawing.Pages[2].Shapes.Select(Describe));
+            Assert.Equal(new[] { "Manual Task Wrap" }, drawing.Pages[3].Shapes.Select(Describe));
+
+            // A drawing opened hidden has no active page: the diagrams still start on its first page
+            using (VisioApplication visio = Start("ITP Process Modeler"))
+            {
+                Document hidden = visio.VisioApp.Documents.OpenEx(WriteDrawing("<page name='A'/><page name='B'/><page name='C'/>"), (short)VisOpenSaveArgs.visOpenHidden);
+                new VisioDocument(hidden, visio).BuildVisioDocument(OrderProject());
+                Assert.Equal(new[] { "Order", "Ship", "Pack" }, hidden.Pages.Select(page => page.Name));
+            }
         }
 
         [Fact]
@@ -120,7 +128,7 @@ namespace PrireNor.PM.Visio.Tests
 
             Document drawing = Open(file);
             Assert.Equal(new[] { "Order", "Order_1", "Ship", "Pack" }, drawing.Pages.Select(page => page.Name));
-            Assert.Equal(500, drawing.Pages[0].PageSheet.get_Cells("PageHeight").get_ResultInt(VisUnitCodes.visMillimeters, 1));
+            Assert.Equal(500, drawing.Pages[1].PageSheet.get_Cells("PageHeight").get_ResultInt(VisUnitCodes.visMillimeters, 1));
         }
 
         [Fact]

@@ -14,7 +14,7 @@ namespace PrireNor.PM.Visio.Tests
         public ShapeHelperTests()
         {
             Document document = new Application().Documents.Add("");
-            diagram = new VisioDiagram(new VisioDocument(document, new VisioApplication()), document.Pages[0]);
+            diagram = new VisioDiagram(new VisioDocument(document, new VisioApplication()), document.Pages[1]);
         }
 
         static int[] Cells(VisioShape shape, VisUnitCodes units, params string[] names)

@@ -88,7 +88,7 @@ namespace PrireNor.PM.Visio.Tests
                 project.Diagrams.Add(diagram);
                 string drawing = Path.Combine(folder, "order.vsd");
                 visio.ExportVisioFile(project, drawing);
-                Shape task = Open(drawing).Pages[0].Shapes.Single();
+                Shape task = Open(drawing).Pages[1].Shapes.Single();
                 Assert.Equal("Process Check", task.Master.Name + " " + task.Text);
 
                 visio.VisioVersion = "10";

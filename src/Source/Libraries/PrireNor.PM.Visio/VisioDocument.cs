@@ -117,12 +117,12 @@ namespace PrireNor.PM.Visio
                     vPage = visioApp.VisioApp.ActivePage;
                     if (vPage == null)
                     {
-                        vPage = document.Pages[0];
+                        vPage = document.Pages[1];
                     }
                 }
                 else
                 {
-                    vPage = document.Pages[i];
+                    vPage = document.Pages[i + 1];
                 }
                 //Si la página no es nula, crea un diagrama de Visio con la página.
                 if (vPage != null)
@@ -167,12 +167,12 @@ namespace PrireNor.PM.Visio
                         vPage = visioApp.VisioApp.ActivePage;
                         if (vPage == null)
                         {
-                            vPage = document.Pages[0];
+                            vPage = document.Pages[1];
                         }
                     }
                     else
                     {
-                        vPage = document.Pages[i];
+                        vPage = document.Pages[i + 1];
                     }
                     //Si la página no es nula, crea un diagrama de Visio con la página.
                     if (vPage != null)
