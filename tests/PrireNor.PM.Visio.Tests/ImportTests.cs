@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Drawing;
 using System.Linq;
+using Microsoft.Office.Interop.Visio;
 using PrireNor.PM.BPMN;
 using Xunit;
 using static PrireNor.PM.Visio.Tests.StandIn;
@@ -44,6 +45,21 @@ namespace PrireNor.PM.Visio.Tests
             Assert.Equal(new PointF(70, 50), pool.ProcessRef.GraphicalElements[0].GraphicalProperties.Location);
             Assert.Empty(diagrams[0].GetMainPool().ProcessRef.GraphicalElements);
             Assert.Equal(new[] { "NoneTask Archive" }, diagrams[1].GetMainPool().ProcessRef.GraphicalElements.Select(Describe));
+        }
+
+        [Fact]
+        public void ADiagramCanBeReadAgain()
+        {
+            string file = WriteDrawing("<page name='P'>" + Shape(1, "Pool", "Shop", 300, 667, 600, 250) + Shape(2, "Lane", "Sales", 325, 730, 550, 125) + "</page>");
+            using (VisioApplication visio = Start("ITP Process Modeler"))
+            {
+                Document drawing = visio.VisioApp.Documents.OpenEx(file, (short)VisOpenSaveArgs.visOpenRO);
+                VisioDiagram diagram = new VisioDiagram(new VisioDocument(drawing, visio), drawing.Pages[1]);
+                diagram.ProcessDiagramForImport();
+                diagram.GetDiagram();
+                Pool shop = diagram.GetDiagram().Pools[0];
+                Assert.Equal("Shop Sales", shop.Name + " " + shop.Lanes.Single().Name);
+            }
         }
 
         [Fact]

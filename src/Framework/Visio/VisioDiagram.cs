@@ -312,7 +312,7 @@ namespace PrireNor.PM.Visio
 
 				pool.Name = visioPool.Text;
 				diagram.Pools.Add(pool);
-				this.poolCorrelation.Add(visioPool.VisioGuid, pool);
+				this.poolCorrelation[visioPool.VisioGuid] = pool;
 				elements.Add(visioPool.VisioGuid, pool);
 			}
 
