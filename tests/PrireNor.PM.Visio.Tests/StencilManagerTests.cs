@@ -111,6 +111,8 @@ namespace PrireNor.PM.Visio.Tests
 
                 manager.DefaultVisioStencilName = "Visio Basic Flowchart";
                 Assert.Equal(ElementType.SequenceFlow, manager.GetBPMNElementType("Conector dinámico"));
+                Assert.Equal(ElementType.NoneTask, manager.GetBPMNElementType("Proceso.12"));
+                Assert.Equal(ElementType.ReusableSubProcess, manager.GetBPMNElementType("Proceso predefinido.5"));
             }
         }
 

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Text;
 using System.IO;
+using System.Security;
 using System.Diagnostics;
 using System.Xml;
 using System.Xml.Serialization;
@@ -330,7 +331,7 @@ namespace PrireNor.PM.Visio
                 StringBuilder xMSB = new StringBuilder();
                 xMSB.AppendFormat(
                     "<mapping defaultStencil=\"{0}\">",
-                    DefaultVisioStencilName);
+                    SecurityElement.Escape(DefaultVisioStencilName));
 
                 foreach (VisioStencil visioStencil in VisioStencils)
                 {
@@ -338,13 +339,13 @@ namespace PrireNor.PM.Visio
                     {
                         xMSB.AppendFormat(
                             "<stencil name=\"{0}\">",
-                            visioStencil.Name, visioStencil.StencilPath, visioStencil.TemplatePath);
+                            SecurityElement.Escape(visioStencil.Name), visioStencil.StencilPath, visioStencil.TemplatePath);
                     }
                     else
                     {
                         xMSB.AppendFormat(
                             "<stencil name=\"{0}\" stencilPath=\"{1}\" templatePath=\"{2}\">",
-                            visioStencil.Name, visioStencil.StencilPath, visioStencil.TemplatePath);
+                            SecurityElement.Escape(visioStencil.Name), SecurityElement.Escape(visioStencil.StencilPath), SecurityElement.Escape(visioStencil.TemplatePath));
                     }
                     
                     xMSB.Append("<import>");
@@ -353,7 +354,7 @@ namespace PrireNor.PM.Visio
                     {
                         xMSB.AppendFormat(
                             "<element source=\"{0}\" target=\"{1}\" />",
-                            item.Value.Source, item.Value.Target);
+                            SecurityElement.Escape(item.Value.Source), SecurityElement.Escape(item.Value.Target));
                     }
 
                     xMSB.Append("</import>");
@@ -363,7 +364,7 @@ namespace PrireNor.PM.Visio
                     {
                         xMSB.AppendFormat(
                             "<element source=\"{0}\" target=\"{1}\" />",
-                            item.Value.Source, item.Value.Target);
+                            SecurityElement.Escape(item.Value.Source), SecurityElement.Escape(item.Value.Target));
                     }
 
                     xMSB.Append("</export>");
@@ -399,14 +400,6 @@ namespace PrireNor.PM.Visio
 
         public ElementType GetBPMNElementType(String masterName)
         {
-            #region Remove Numbers .NNN on some master names
-
-            if (masterName.Contains("."))
-            {
-                masterName = masterName.Substring(0, masterName.IndexOf("."));
-            }
-            #endregion
-
             if (masterName.StartsWith("Sequence Flow"))
             {
                 masterName = "Sequence Flow";
@@ -431,6 +424,14 @@ namespace PrireNor.PM.Visio
             {
                 masterName = "Document";
             }
+
+            #region Remove Numbers .NNN on some master names
+
+            if (masterName.Contains("."))
+            {
+                masterName = masterName.Substring(0, masterName.IndexOf("."));
+            }
+            #endregion
 
             if (!DefaultVisioStencil.ImportMapping.ContainsKey(masterName))
             {
