@@ -101,7 +101,15 @@ namespace PrireNor.PM.Visio
             this.visioProcess = System.Diagnostics.Process.Start(si);
 
             // Get visio object
-            this.visioApp = GetVisioObject(parentForm);
+            try
+            {
+                this.visioApp = GetVisioObject(parentForm);
+            }
+            catch
+            {
+                ShutDown(true);
+                throw;
+            }
             this.visioApp.Visible = false;
             this.visioVersion = GetVisioVersion();
 
@@ -120,7 +128,14 @@ namespace PrireNor.PM.Visio
                 {
                     workingDocument.Document.Close();
                 }
+            }
+            catch
+            {
+                // Do nothing
+            }
 
+            try
+            {
                 if (visioProcess != null && !visioProcess.CloseMainWindow())
                 {
                     visioProcess.Kill();
@@ -343,6 +358,8 @@ namespace PrireNor.PM.Visio
                 RegistryKey cClsId = Registry.ClassesRoot.OpenSubKey("Wow6432Node\\CLSID\\" + gClsId.GetValue("") + "\\LocalServer32");
 
                 visioPath = cClsId.GetValue("").ToString();
+                cClsId.Close();
+                gClsId.Close();
             }
             else
             {
@@ -350,7 +367,10 @@ namespace PrireNor.PM.Visio
                 RegistryKey cClsId = Registry.ClassesRoot.OpenSubKey("CLSID\\" + gClsId.GetValue("") + "\\LocalServer32");
 
                 visioPath = cClsId.GetValue("").ToString();
+                cClsId.Close();
+                gClsId.Close();
             }
+            visioKey.Close();
             return visioPath;
         }
 
@@ -437,9 +457,9 @@ namespace PrireNor.PM.Visio
         # region IDisposable implementation
         public void Dispose()
         {
-            CloseActualDocument();
             try
             {
+                CloseActualDocument();
                 ((Visio.Application)this.VisioApp).Quit();
             }
             catch
