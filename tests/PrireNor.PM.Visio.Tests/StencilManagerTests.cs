@@ -151,6 +151,10 @@ namespace PrireNor.PM.Visio.Tests
 
                 visio.StencilManager.DefaultVisioStencilName = "iServer BPMN";
                 Assert.Null(visio.StencilManager.GetVisioMaster(new Milestone()));
+
+                // A mapping without an export entry for an element has no master for it, as one with an empty entry
+                visio.StencilManager.DefaultVisioStencil.ExportMapping.Remove("Lane");
+                Assert.Null(visio.StencilManager.GetVisioMaster(new Lane()));
             }
         }
     }

@@ -818,7 +818,8 @@ namespace PrireNor.PM.Visio
                 throw new VisioException(VisioExceptionType.CorruptProcessDefinition, visioElementType);
             }
 
-            String masterName = DefaultVisioStencil.ExportMapping[visioElementType].Target;
+            VisioStencilMapEntry exportEntry;
+            String masterName = DefaultVisioStencil.ExportMapping.TryGetValue(visioElementType, out exportEntry) ? exportEntry.Target : null;
 
             if (string.IsNullOrEmpty(masterName))
             {
