@@ -316,7 +316,7 @@ namespace PrireNor.PM.Visio
                 document = this.VisioApp.Documents.OpenEx(visualControlFile, (short)Visio.VisOpenSaveArgs.visOpenRW);
             }
 
-            for (int i = 0; i < (int)(diagramCount - 1); i++)
+            for (int i = 0; i < diagramCount - 1; i++)
             {
                 document.Pages.Add();
             }
@@ -422,8 +422,7 @@ namespace PrireNor.PM.Visio
                 try
                 {
                     isVisioNotYetStarted = 1;
-                    object obj = System.Runtime.InteropServices.Marshal.GetActiveObject("Visio.Application");
-                    vsoApplication = (Visio.Application)obj;
+                    vsoApplication = (Visio.Application)System.Runtime.InteropServices.Marshal.GetActiveObject("Visio.Application");
                     isVisioNotYetStarted = 0;
                     return vsoApplication;
                 }
@@ -460,7 +459,7 @@ namespace PrireNor.PM.Visio
             try
             {
                 CloseActualDocument();
-                ((Visio.Application)this.VisioApp).Quit();
+                this.VisioApp.Quit();
             }
             catch
             {

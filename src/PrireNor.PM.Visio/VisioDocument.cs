@@ -88,12 +88,10 @@ namespace PrireNor.PM.Visio
         public List<BusinessProcessDiagram> GetDiagrams()
         {
             List<BusinessProcessDiagram> diagramList = new List<BusinessProcessDiagram>();
-            BusinessProcessDiagram diagram;
             foreach (VisioDiagram vDiagram in diagrams)
             {
-                diagram = vDiagram.GetDiagram();
                 //Agrega el diagrama en la hoja a la lista de diagramas
-                diagramList.Add(diagram);
+                diagramList.Add(vDiagram.GetDiagram());
             }
             return diagramList;
         }

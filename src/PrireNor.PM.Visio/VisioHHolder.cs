@@ -15,7 +15,7 @@ namespace PrireNor.PM.Visio
             set
             {                
                 Visio.Cell cell = this.Shape.get_Cells("Width");
-                cell.set_ResultFromInt((short)Visio.VisUnitCodes.visInches, value.Width);
+                cell.set_ResultFromInt(Visio.VisUnitCodes.visInches, value.Width);
             }
         }
 

@@ -188,13 +188,11 @@ namespace PrireNor.PM.Visio
 		{
 			if(parentDocument == null)
 			{
-				VisioException VisioEx = new VisioException(VisioExceptionType.VisioInvalidParameterValueError);
-				throw VisioEx;
+				throw new VisioException(VisioExceptionType.VisioInvalidParameterValueError);
 			}
 			if(shape == null)
 			{
-				VisioException VisioEx = new VisioException(VisioExceptionType.VisioNullParameterValueError);
-				throw VisioEx;
+				throw new VisioException(VisioExceptionType.VisioNullParameterValueError);
 			}
 			this.parentDocument = parentDocument;
 			this.parentDiagram = parentDiagram;
@@ -216,13 +214,11 @@ namespace PrireNor.PM.Visio
 		{
 			if(parentDocument == null)
 			{
-				VisioException VisioEx = new VisioException(VisioExceptionType.VisioInvalidParameterValueError);
-				throw VisioEx;
+				throw new VisioException(VisioExceptionType.VisioInvalidParameterValueError);
 			}
 			if(shape == null)
 			{
-				VisioException VisioEx = new VisioException(VisioExceptionType.VisioNullParameterValueError);
-				throw VisioEx;
+				throw new VisioException(VisioExceptionType.VisioNullParameterValueError);
 			}
 			this.parentDocument = parentDocument;
 			this.parentDiagram = parentDiagram;
@@ -251,17 +247,15 @@ namespace PrireNor.PM.Visio
 		{
 			if(parentDocument == null)
 			{
-				VisioException VisioEx = new VisioException(VisioExceptionType.VisioInvalidParameterValueError);
-				throw VisioEx;
+				throw new VisioException(VisioExceptionType.VisioInvalidParameterValueError);
 			}
 			if(shapeMaster == null)
 			{
-				VisioException VisioEx = new VisioException(VisioExceptionType.VisioNullParameterTypeError);
-				throw VisioEx;
+				throw new VisioException(VisioExceptionType.VisioNullParameterTypeError);
 			}
 			this.parentDocument = parentDocument;
 			this.parentDiagram = parentDiagram;
-			shape = (Shape)parentDiagram.Page.Drop(shapeMaster, 1, 1);
+			shape = parentDiagram.Page.Drop(shapeMaster, 1, 1);
 			shape.Text = text;
 			Location = location;
 		}
@@ -291,17 +285,15 @@ namespace PrireNor.PM.Visio
 		{
 			if(parentDocument == null)
 			{
-				VisioException VisioEx = new VisioException(VisioExceptionType.VisioInvalidParameterValueError);
-				throw VisioEx;
+				throw new VisioException(VisioExceptionType.VisioInvalidParameterValueError);
 			}
 			if(shapeMaster == null)
 			{
-				VisioException VisioEx = new VisioException(VisioExceptionType.VisioNullParameterTypeError);
-				throw VisioEx;
+				throw new VisioException(VisioExceptionType.VisioNullParameterTypeError);
 			}
 			this.parentDocument = parentDocument;
 			this.parentDiagram = parentDiagram;
-			shape = (Shape)parentDiagram.Page.Drop(shapeMaster, 1, 1);
+			shape = parentDiagram.Page.Drop(shapeMaster, 1, 1);
 			try
 			{
 				shape.Text = text;
