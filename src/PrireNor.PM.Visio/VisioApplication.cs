@@ -172,10 +172,6 @@ namespace PrireNor.PM.Visio
                 
                 return workingDocument.GetDiagrams();
             }
-            catch (Exception e)
-            {
-                throw;
-            }
             finally
             {
                 ShutDown(true);
@@ -231,10 +227,6 @@ namespace PrireNor.PM.Visio
                     ShutDown(true);
                     throw new ApplicationException(Messages.VisioFileInUse);
                 }
-            }
-            catch (Exception e)
-            {
-                throw;
             }
             finally
             {

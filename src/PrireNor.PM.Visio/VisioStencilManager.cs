@@ -145,10 +145,6 @@ namespace PrireNor.PM.Visio
 
                 xDoc.Load(fStreamReader);
             }
-            catch (Exception)
-            {
-                throw;
-            }
             finally
             {
                 if (fStream != null)
@@ -382,10 +378,6 @@ namespace PrireNor.PM.Visio
                     fullPath, FileMode.Create, FileAccess.Write);
 
                 xDoc.Save(fStream);
-            }
-            catch (Exception)
-            {
-                throw;
             }
             finally
             {
