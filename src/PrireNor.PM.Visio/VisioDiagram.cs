@@ -24,7 +24,7 @@ namespace PrireNor.PM.Visio
 		Visio.Page page;
 		Visio.Shape shape;
 
-		public const short Units = 50;
+		public const short Units = (short)Visio.VisUnitCodes.visPoints;
 		public const short Rounded = 2;
 
 		VisioDocument document;

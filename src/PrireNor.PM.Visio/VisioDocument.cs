@@ -13,7 +13,7 @@ namespace PrireNor.PM.Visio
     /// </summary>
     public class VisioDocument
     {
-        public const short Units = 50;
+        public const short Units = (short)VisUnitCodes.visPoints;
         public const short  Rounded = 2;
 
         private Document document;

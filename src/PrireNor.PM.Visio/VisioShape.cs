@@ -69,8 +69,8 @@ namespace PrireNor.PM.Visio
 			{
 				Cell cx = shape.get_Cells("PinX");
 				Cell cy = shape.get_Cells("PinY");
-				int x = cx.get_ResultInt(VisUnitCodes.visMillimeters, 2);
-				int y = cy.get_ResultInt(VisUnitCodes.visMillimeters, 2);
+				int x = cx.get_ResultInt(VisUnitCodes.visMillimeters, VisioDiagram.Rounded);
+				int y = cy.get_ResultInt(VisUnitCodes.visMillimeters, VisioDiagram.Rounded);
 				return new System.Drawing.Point(x, y);
 			}
 			set
@@ -93,8 +93,8 @@ namespace PrireNor.PM.Visio
 			{
 				Cell cw = shape.get_Cells("Width");
 				Cell ch = shape.get_Cells("Height");
-				int w = cw.get_ResultInt(VisUnitCodes.visMillimeters, 2);
-				int h = ch.get_ResultInt(VisUnitCodes.visMillimeters, 2);
+				int w = cw.get_ResultInt(VisUnitCodes.visMillimeters, VisioDiagram.Rounded);
+				int h = ch.get_ResultInt(VisUnitCodes.visMillimeters, VisioDiagram.Rounded);
 				return new System.Drawing.Size(w, h);
 			}
 			set
