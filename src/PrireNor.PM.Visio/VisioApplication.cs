@@ -271,41 +271,41 @@ namespace PrireNor.PM.Visio
                 // didn't found BPMN Visio template or stencil
                 // newe open visio document (visdoc)
                 document = this.VisioApp.Documents.Add("");
-                string visualControlFile = Project.TEMP_PATH + System.IO.Path.GetFileName(stencilManager.DefaultVisioStencil.StencilPath);
+                string tempStencilFile = Project.TEMP_PATH + System.IO.Path.GetFileName(stencilManager.DefaultVisioStencil.StencilPath);
 
-                if (!System.IO.File.Exists(visualControlFile))
+                if (!System.IO.File.Exists(tempStencilFile))
                 {                   
-                    string destinationFolder = System.IO.Path.GetDirectoryName(visualControlFile);
+                    string destinationFolder = System.IO.Path.GetDirectoryName(tempStencilFile);
 
                     if (!System.IO.Directory.Exists(destinationFolder))
                     {
                         System.IO.Directory.CreateDirectory(destinationFolder);
                     }
 
-                    System.IO.File.Copy(stencilManager.DefaultVisioStencil.StencilPath, visualControlFile, true);
+                    System.IO.File.Copy(stencilManager.DefaultVisioStencil.StencilPath, tempStencilFile, true);
                 }
 
-                this.VisioApp.Documents.OpenEx(visualControlFile, (short)Visio.VisOpenSaveArgs.visOpenRO + (short)Visio.VisOpenSaveArgs.visOpenDocked);
+                this.VisioApp.Documents.OpenEx(tempStencilFile, (short)Visio.VisOpenSaveArgs.visOpenRO + (short)Visio.VisOpenSaveArgs.visOpenDocked);
             }
             else
             {
                 // found BPMN Visio template or stencil vssx suffix
-                string visualControlFile = Project.TEMP_PATH + System.IO.Path.GetFileName(stencilManager.DefaultVisioStencil.TemplatePath);
+                string tempTemplateFile = Project.TEMP_PATH + System.IO.Path.GetFileName(stencilManager.DefaultVisioStencil.TemplatePath);
 
-                if (!System.IO.File.Exists(visualControlFile))
+                if (!System.IO.File.Exists(tempTemplateFile))
                 {
-                    string destinationFolder = System.IO.Path.GetDirectoryName(visualControlFile);
+                    string destinationFolder = System.IO.Path.GetDirectoryName(tempTemplateFile);
 
                     if (!System.IO.Directory.Exists(destinationFolder))
                     {
                         System.IO.Directory.CreateDirectory(destinationFolder);
                     }
 
-                    System.IO.File.Copy(stencilManager.DefaultVisioStencil.TemplatePath, visualControlFile, true);
+                    System.IO.File.Copy(stencilManager.DefaultVisioStencil.TemplatePath, tempTemplateFile, true);
                 }
 
                 // open visio document
-                document = this.VisioApp.Documents.OpenEx(visualControlFile, (short)Visio.VisOpenSaveArgs.visOpenRW);
+                document = this.VisioApp.Documents.OpenEx(tempTemplateFile, (short)Visio.VisOpenSaveArgs.visOpenRW);
             }
 
             for (int i = 0; i < diagramCount - 1; i++)

@@ -24,10 +24,10 @@ namespace PrireNor.PM.Visio
                 Visio.Cell cellX = Shape.get_Cells("BeginX");
                 Visio.Cell cellY = Shape.get_Cells("BeginY");
 
-                int intPixelX = cellX.get_ResultInt(Visio.VisUnitCodes.visMillimeters, (Int16)Visio.VisCellVals.visUnitsPixels);
-                int intPixelY = cellY.get_ResultInt(Visio.VisUnitCodes.visMillimeters, (Int16)Visio.VisCellVals.visUnitsPixels);
+                int x = cellX.get_ResultInt(Visio.VisUnitCodes.visMillimeters, (Int16)Visio.VisCellVals.visUnitsPixels);
+                int y = cellY.get_ResultInt(Visio.VisUnitCodes.visMillimeters, (Int16)Visio.VisCellVals.visUnitsPixels);
 
-                return new Point(intPixelX, intPixelY);
+                return new Point(x, y);
             }
 
             set
